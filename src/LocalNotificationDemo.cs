@@ -11,5 +11,6 @@ public class LocalNotificationDemo : MonoBehaviour
 
     public void SendLocalNotification()
     {
+        EvnoTra.Notification.LocalNotificationManager.Instance.ScheduleNotification(title, message, time);
     }
 }

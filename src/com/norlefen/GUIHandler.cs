@@ -132,11 +132,13 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
 		{
 			ApplicationQuit();
 		}
+		deltaTime += (Time.unscaledDeltaTime - deltaTime) * 0.1f;
+		// Taps are counted for half a second from the first; TapCheck then toggles on exactly two.
+		if (Input.GetMouseButtonDown(0) && tapCount++ == 0)
+		{
+			Invoke("TapCheck", 0.5f);
+		}
 	}
-	/// <summary>
-	/// deltaTime is never updated here, so it stays 0 and the fps figure divides by zero (shows
-	/// infinity).
-	/// </summary>
 	float deltaTime = 0.0f;
 	bool show = false;
 	int tapCount = 0;

@@ -199,7 +199,7 @@ namespace com.norlefen
         {
             if (!GUIHandler.Instance.isAnyCanvasEnabled())
             {
-                if (GamePlayController.Instance._player.myState == Character.States.live)
+                if (GamePlayController.Instance._player.myState != AnimalState.Die)
                 {
                     CheckSwipeLeftorRight();
                     UpdateInput();

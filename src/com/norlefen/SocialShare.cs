@@ -139,7 +139,7 @@ namespace com.norlefen
                 case "Native":
                     if (!isShareRequestRunning)
                     {
-                        GameManager.ShowToastMessage("Sharing Score...");
+                        GameManager.ShowToastMessage("Sharing Score...", 2);
                         UM_ShareUtility.ShareMedia("NorleFen", GetShareText(), screenShot);
                         isShareRequestRunning = true;
                         SA.Analytics.Google.Manager.Client.SendEventHit("MainMenu", "ButtonClick", "ShareHighScore", 1, false);

@@ -1,0 +1,248 @@
+// The start: does the engine's part (loads "Splash", runs frames) and reads a user's commands, one a
+// line, from standard input or from the files named as arguments.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using com.norlefen;
+using Facebook.Unity;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        using (TimeZoneServer.TimeZoneServer server = TimeZoneServer.TimeZoneServer.Start())
+        {
+            Environment.SetEnvironmentVariable("UNITY_WWW_BASE", server.Url);
+            Host.Start();
+            TextReader input = args.Length > 0 ? new StringReader(string.Join("\n", args.Select(File.ReadAllText))) : Console.In;
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+                Console.WriteLine("> " + line.Trim());
+                if (!Host.Do(line)) break;
+            }
+        }
+        return 0;
+    }
+}
+
+public static class Host
+{
+    const float Frame = 1f / 60f;
+
+    // Registers the scene builders, loads the first scene and lets the splash run into Main.
+    public static void Start()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Splash");
+        Engine.Step(6f);
+    }
+
+    // Carries out one command; false after quit.
+    public static bool Do(string line)
+    {
+        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Trim().Substring(w[0].Length).Trim();
+        try
+        {
+            switch (w[0].ToLowerInvariant())
+            {
+                case "wait": Engine.Step(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "tap": Tap(); break;
+                case "drag": Drag(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "click": Click(rest); break;
+                case "gui": GUI.HostPress(rest); Engine.RunFrames(2); break;
+                case "key": Input.HostKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); Engine.Frame(); break;
+                case "answer": Say(AndroidNativeHost.Answer(w[1] == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO), "no dialog is open"); Engine.Frame(); break;
+                case "ad": Say(w[1] == "reward" ? AdsHost.Reward() : AdsHost.Close(), "no ad is open"); Engine.Frame(); break;
+                case "network": Application.internetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
+                case "pause": Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); break;
+                case "resume": Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); Engine.Frame(); break;
+                case "account": Account(w[1], rest.Substring(w[1].Length).Trim()); break;
+                case "add": new GameObject(rest).AddComponent(FindType(rest)); Engine.Frame(); break;
+                case "call": Call(w[1], w.Skip(2).ToArray()); Engine.RunFrames(2); break;
+                case "screen": Screen(); break;
+                case "quit": Engine.Quit(); return false;
+                default: Console.WriteLine("unknown command: " + w[0]); break;
+            }
+        }
+        catch (Exception e) when (!(e is OutOfMemoryException))
+        {
+            Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+        }
+        return true;
+    }
+
+    static void Say(bool done, string otherwise) { if (!done) Console.WriteLine(otherwise); }
+
+    // A tap: the full-screen Play button while the main panel is up, and a touch on the screen.
+    static void Tap()
+    {
+        Button play = ActiveButtons().FirstOrDefault(b => b.name == "Play");
+        if (play != null) play.onClick.Invoke();
+        Vector2 centre = new Vector2(540, 960);
+        Input.HostTouch(TouchPhase.Began, centre, Vector2.zero);
+        Engine.Frame();
+        Input.HostTouch(TouchPhase.Ended, centre, Vector2.zero);
+        Engine.Frame();
+    }
+
+    // A drag of dx pixels across the screen over a few frames.
+    static void Drag(float dx)
+    {
+        int steps = Math.Max(1, (int)Math.Ceiling(Math.Abs(dx) / 30f));
+        Vector2 p = new Vector2(540, 960);
+        Input.HostTouch(TouchPhase.Began, p, Vector2.zero);
+        Engine.Frame();
+        for (int i = 0; i < steps; i++)
+        {
+            Vector2 d = new Vector2(dx / steps, 0);
+            p += d;
+            Input.HostTouch(TouchPhase.Moved, p, d);
+            Engine.Frame();
+        }
+        Input.HostTouch(TouchPhase.Ended, p, Vector2.zero);
+        Engine.Frame();
+    }
+
+    public static IEnumerable<Button> ActiveButtons()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy);
+    }
+
+    public static void Click(string name)
+    {
+        Button b = ActiveButtons().FirstOrDefault(x => string.Equals(x.name, name, StringComparison.OrdinalIgnoreCase));
+        if (b == null)
+        {
+            Console.WriteLine("no button " + name + " on screen; buttons: " + string.Join(" ", ActiveButtons().Select(x => x.name)));
+            return;
+        }
+        b.onClick.Invoke();
+        Engine.Frame();
+    }
+
+    static void Account(string service, string name)
+    {
+        bool none = name.Length == 0 || name == "none";
+        string id = Math.Abs(name.GetHashCode()).ToString();
+        string email = name.Replace(' ', '.').ToLowerInvariant() + "@example.com";
+        if (service == "facebook")
+            FacebookHost.Account = none ? null : new FacebookAccount { Id = id, Name = name, Email = email };
+        else
+            GooglePlayHost.Account = none ? null : new GooglePlayAccount { Id = id, Name = name, Email = email };
+        Console.WriteLine(service + " account: " + (none ? "none" : name));
+    }
+
+    public static Type FindType(string name)
+    {
+        Type t = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(x => x.FullName == name || x.Name == name);
+        if (t == null) throw new ArgumentException("no type " + name + " in the game's scripts");
+        return t;
+    }
+
+    // Calls TYPE.METHOD with the arguments parsed by the parameter types; an Action parameter gets a
+    // callback that prints what it receives.
+    public static object Call(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        Type type = FindType(target.Substring(0, dot));
+        MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            .Where(x => x.Name == target.Substring(dot + 1))
+            .OrderBy(x => Math.Abs(x.GetParameters().Count(p => !typeof(Delegate).IsAssignableFrom(p.ParameterType)) - args.Length)).First();
+        if (m.IsGenericMethodDefinition) m = m.MakeGenericMethod(typeof(string));
+        object self = null;
+        if (!m.IsStatic)
+        {
+            self = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+            if (self == null) throw new ArgumentException("no " + type.Name + " in the scene; add it first");
+        }
+        var values = new List<object>();
+        int next = 0;
+        foreach (ParameterInfo p in m.GetParameters())
+        {
+            Type pt = p.ParameterType;
+            if (typeof(Delegate).IsAssignableFrom(pt)) values.Add(Callback(pt, p.Name));
+            else if (pt != typeof(string) && typeof(IEnumerable).IsAssignableFrom(pt)) { values.Add(new List<string>(args.Skip(next))); next = args.Length; }
+            else if (next < args.Length) values.Add(Parse(pt, args[next++]));
+            else values.Add(p.HasDefaultValue ? p.DefaultValue : null);
+        }
+        object result = m.Invoke(self, values.ToArray());
+        if (m.ReturnType != typeof(void)) Console.WriteLine(m.Name + " returned: " + Show(result));
+        foreach (object v in values) if (v is List<string> list) Console.WriteLine(m.Name + " left the list as: " + string.Join(" ", list));
+        return result;
+    }
+
+    static object Parse(Type t, string s)
+    {
+        if (t.IsEnum) return Enum.Parse(t, s, true);
+        return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    static Delegate Callback(Type delegateType, string name)
+    {
+        MethodInfo invoke = delegateType.GetMethod("Invoke");
+        var ps = invoke.GetParameters().Select(p => System.Linq.Expressions.Expression.Parameter(p.ParameterType, p.Name)).ToArray();
+        var print = typeof(Host).GetMethod(nameof(Print), BindingFlags.NonPublic | BindingFlags.Static);
+        var array = System.Linq.Expressions.Expression.NewArrayInit(typeof(object), ps.Select(p => System.Linq.Expressions.Expression.Convert(p, typeof(object))));
+        var body = System.Linq.Expressions.Expression.Call(print, System.Linq.Expressions.Expression.Constant(name), array);
+        return System.Linq.Expressions.Expression.Lambda(delegateType, body, ps).Compile();
+    }
+
+    static void Print(string name, object[] values)
+    {
+        Console.WriteLine(name + " received: " + string.Join(", ", values.Select(Show)));
+    }
+
+    static string Show(object v)
+    {
+        if (v == null) return "null";
+        if (v is UnityEngine.Object o) return o.GetType().Name + " " + o.name;
+        if (v is string || v.GetType().IsPrimitive) return v.ToString();
+        try { return JsonConvert.SerializeObject(v, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore, MaxDepth = 4 }); }
+        catch (Exception) { return v.ToString(); }
+    }
+
+    // What a user would see: panels, texts, the pet and the rings below it.
+    public static void Screen()
+    {
+        GameObject canvas = GameObject.Find("Canvas");
+        if (canvas == null) { Console.WriteLine("loading… (splash)"); return; }
+        var panels = new List<string>();
+        foreach (Transform t in canvas.transform) if (t.gameObject.activeSelf && t.childCount > 0) panels.Add(t.name);
+        Console.WriteLine("panels: " + string.Join(", ", panels));
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+            if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " "));
+        Console.WriteLine("buttons: " + string.Join(" ", ActiveButtons().Select(b => b.name)));
+        GamePlayController gpc = GamePlayController.Instance;
+        PlayerPrefsHandler prefs = GameManager.Instance.playerData;
+        Console.WriteLine("level " + prefs.CurrentPlayerLevel + ", score " + ScoreManager.Instance.Score + ", best " + prefs.BestScore + ", revives " + prefs.ReviveCount + ", time scale " + Time.timeScale);
+        if (GUI.Drawn.Count > 0) Console.WriteLine("debug overlay: " + string.Join(" | ", GUI.Drawn));
+        Character pet = gpc._player;
+        if (pet == null) return;
+        Vector3 p = pet.transform.position;
+        Console.WriteLine(gpc._characterType + ": " + pet.myState + " at height " + p.y.ToString("0.0"));
+        float petAngle = Mathf.Atan2(p.x, p.z) * Mathf.Rad2Deg;
+        var rings = UnityEngine.Object.FindObjectsOfType<PlatformPiece>().Where(r => r.transform.position.y < p.y + 0.5f).OrderByDescending(r => r.transform.position.y).Take(3);
+        foreach (PlatformPiece ring in rings)
+        {
+            var cells = new List<string>();
+            foreach (Transform piece in ring.transform.GetChild(0))
+            {
+                string c = !piece.gameObject.activeSelf ? "." : piece.CompareTag("Obstacle") ? "X" : piece.CompareTag("CheckPoint") ? "F" : "#";
+                float delta = Mathf.DeltaAngle(piece.eulerAngles.y, petAngle);
+                cells.Add(Mathf.Abs(delta) <= 15f ? "[" + c + "]" : c);
+            }
+            Console.WriteLine("  ring " + ring.indexInList + " at " + ring.transform.position.y.ToString("0.0") + ": " + string.Join(" ", cells));
+        }
+        Console.WriteLine("  (# piece, . hole, X obstacle, F finish; [ ] is under the pet; drag to turn the tower)");
+    }
+}

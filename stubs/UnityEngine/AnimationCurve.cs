@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine (AnimationCurve): lets the game's code run here; not the real Unity engine.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+    }
+
+    // Cubic Hermite curve through keys sorted by time; outside the keys it holds the end values.
+    [Serializable]
+    public class AnimationCurve
+    {
+        Keyframe[] _keys;
+
+        public AnimationCurve() : this(new Keyframe[0]) { }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys
+        {
+            get => (Keyframe[])_keys.Clone();
+            set
+            {
+                _keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public int length => _keys.Length;
+        public Keyframe this[int index] => _keys[index];
+
+        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
+        public int AddKey(Keyframe key)
+        {
+            if (Array.Exists(_keys, k => k.time == key.time)) return -1;
+            var list = new System.Collections.Generic.List<Keyframe>(_keys) { key };
+            keys = list.ToArray();
+            return Array.FindIndex(_keys, k => k.time == key.time);
+        }
+
+        public float Evaluate(float time)
+        {
+            int n = _keys.Length;
+            if (n == 0) return 0f;
+            if (n == 1 || time <= _keys[0].time) return _keys[0].value;
+            if (time >= _keys[n - 1].time) return _keys[n - 1].value;
+            int i = 0;
+            while (time >= _keys[i + 1].time) i++;
+            Keyframe k0 = _keys[i], k1 = _keys[i + 1];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+            float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
+            return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * k0.outTangent * dt
+                 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
+            new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
+    }
+}

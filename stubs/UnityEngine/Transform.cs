@@ -1,0 +1,160 @@
+// Stand-in for the Unity engine (Transform, RectTransform): lets the game's code run here; not the real Unity engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Vector3 m_lp = Vector3.zero;
+        internal Quaternion m_lr = Quaternion.identity;
+        internal Vector3 m_ls = Vector3.one;
+        internal Transform m_parent;
+        internal readonly List<Transform> m_children = new List<Transform>();
+
+        internal Transform() { }
+
+        public Transform parent { get => m_parent; set => SetParent(value, true); }
+        public int childCount => m_children.Count;
+        public Transform GetChild(int index)
+        {
+            if (index < 0 || index >= m_children.Count) throw new UnityException("Transform child out of bounds");
+            return m_children[index];
+        }
+        public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
+
+        // Direct children by name; "a/b" walks down through a child named a.
+        public Transform Find(string n)
+        {
+            Transform cur = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform next = null;
+                foreach (Transform c in cur.m_children) if (c.m_go.m_name == part) { next = c; break; }
+                if (next == null) return null;
+                cur = next;
+            }
+            return cur;
+        }
+
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == m_parent) return;
+            for (Transform a = p; a != null; a = a.m_parent)
+                if (a == this) { Debug.LogError("Cannot make a transform a child of itself or of its children."); return; }
+            Vector3 wp = position, ws = LossyScale();
+            Quaternion wr = rotation;
+            if (m_parent != null) { m_go.m_scene = m_go.Root().m_scene; m_parent.m_children.Remove(this); }
+            m_parent = p;
+            if (p != null) p.m_children.Add(this);
+            if (worldPositionStays)
+            {
+                position = wp; rotation = wr;
+                Vector3 ps = p != null ? p.LossyScale() : Vector3.one;
+                m_ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+            }
+            Engine.RefreshActive(m_go);
+        }
+        static float Div(float a, float b) => Math.Abs(b) < 1e-12f ? a : a / b;
+
+        internal Vector3 LossyScale()
+        {
+            Vector3 s = m_ls;
+            for (Transform a = m_parent; a != null; a = a.m_parent) s = Vector3.Scale(s, a.m_ls);
+            return s;
+        }
+
+        // Used when a RectTransform takes this plain Transform's place on its GameObject.
+        internal void ReplaceWith(Transform t)
+        {
+            CopyTo(t);
+            t.m_parent = m_parent;
+            if (m_parent != null) m_parent.m_children[m_parent.m_children.IndexOf(this)] = t;
+            foreach (Transform c in m_children) { c.m_parent = t; t.m_children.Add(c); }
+            m_children.Clear();
+            m_parent = null;
+        }
+        internal virtual void CopyTo(Transform t) { t.m_lp = m_lp; t.m_lr = m_lr; t.m_ls = m_ls; }
+
+        public Vector3 localPosition { get => m_lp; set => m_lp = value; }
+        public Quaternion localRotation { get => m_lr; set => m_lr = value; }
+        public Vector3 localScale { get => m_ls; set => m_ls = value; }
+        public Vector3 localEulerAngles { get => m_lr.eulerAngles; set => m_lr = Quaternion.Euler(value); }
+
+        public Vector3 position
+        {
+            get => m_parent == null ? m_lp : m_parent.TransformPoint(m_lp);
+            set => m_lp = m_parent == null ? value : m_parent.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => m_parent == null ? m_lr : m_parent.rotation * m_lr;
+            set => m_lr = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+
+        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 up => rotation * Vector3.up;
+        public Vector3 right => rotation * Vector3.right;
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = m_lr * Vector3.Scale(m_ls, p) + m_lp;
+            return m_parent == null ? v : m_parent.TransformPoint(v);
+        }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 v = (m_parent == null ? p : m_parent.InverseTransformPoint(p)) - m_lp;
+            v = Quaternion.Inverse(m_lr) * v;
+            return new Vector3(Div(v.x, m_ls.x), Div(v.y, m_ls.y), Div(v.z, m_ls.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) m_lr = m_lr * q; else rotation = q * rotation;
+        }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        {
+            if (relativeTo == Space.Self) m_lr = m_lr * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+            => position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        public void LookAt(Transform target) => LookAt(target.position);
+        public void LookAt(Vector3 worldPosition)
+        {
+            Vector3 d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
+        }
+    }
+
+    public sealed class RectTransform : Transform
+    {
+        internal RectTransform() { }
+
+        public Vector2 anchoredPosition
+        {
+            get => new Vector2(m_lp.x, m_lp.y);
+            set => m_lp = new Vector3(value.x, value.y, m_lp.z);
+        }
+        public Vector3 anchoredPosition3D { get => m_lp; set => m_lp = value; }
+        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+
+        internal override void CopyTo(Transform t)
+        {
+            base.CopyTo(t);
+            if (t is RectTransform r) r.sizeDelta = sizeDelta;
+        }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+}
