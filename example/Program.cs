@@ -136,7 +136,7 @@ public static class Host
         string id = Math.Abs(name.GetHashCode()).ToString();
         string email = name.Replace(' ', '.').ToLowerInvariant() + "@example.com";
         if (service == "facebook")
-            FacebookHost.Account = none ? null : new FacebookAccount { Id = id, Name = name, Email = email };
+            FacebookHost.Account = none ? null : new FacebookAccount { Id = id, Name = name, FirstName = name.Split(' ')[0], LastName = name.Substring(name.Split(' ')[0].Length).Trim(), Email = email };
         else
             GooglePlayHost.Account = none ? null : new GooglePlayAccount { Id = id, Name = name, Email = email };
         Console.WriteLine(service + " account: " + (none ? "none" : name));
@@ -162,7 +162,8 @@ public static class Host
         object self = null;
         if (!m.IsStatic)
         {
-            self = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType);
+            self = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
+                ?? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null);
             if (self == null) throw new ArgumentException("no " + type.Name + " in the scene; add it first");
         }
         var values = new List<object>();
@@ -207,8 +208,27 @@ public static class Host
         if (v == null) return "null";
         if (v is UnityEngine.Object o) return o.GetType().Name + " " + o.name;
         if (v is string || v.GetType().IsPrimitive) return v.ToString();
-        try { return JsonConvert.SerializeObject(v, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore, MaxDepth = 4 }); }
+        try { return JsonConvert.SerializeObject(v, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore, ContractResolver = new PlainData() }); }
         catch (Exception) { return v.ToString(); }
+    }
+
+    // Prints a callback's data: no delegates, engine objects by name.
+    class PlainData : Newtonsoft.Json.Serialization.DefaultContractResolver
+    {
+        protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(MemberInfo member, MemberSerialization serialization)
+        {
+            var p = base.CreateProperty(member, serialization);
+            if (typeof(Delegate).IsAssignableFrom(p.PropertyType)) p.ShouldSerialize = _ => false;
+            if (typeof(UnityEngine.Object).IsAssignableFrom(p.PropertyType)) p.Converter = new EngineObjectName();
+            return p;
+        }
+    }
+
+    class EngineObjectName : JsonConverter
+    {
+        public override bool CanConvert(Type t) { return typeof(UnityEngine.Object).IsAssignableFrom(t); }
+        public override object ReadJson(JsonReader r, Type t, object e, JsonSerializer s) { throw new NotSupportedException(); }
+        public override void WriteJson(JsonWriter w, object v, JsonSerializer s) { w.WriteValue(Show(v)); }
     }
 
     // What a user would see: panels, texts, the pet and the rings below it.
@@ -225,7 +245,7 @@ public static class Host
         GamePlayController gpc = GamePlayController.Instance;
         PlayerPrefsHandler prefs = GameManager.Instance.playerData;
         Console.WriteLine("level " + prefs.CurrentPlayerLevel + ", score " + ScoreManager.Instance.Score + ", best " + prefs.BestScore + ", revives " + prefs.ReviveCount + ", time scale " + Time.timeScale);
-        if (GUI.Drawn.Count > 0) Console.WriteLine("debug overlay: " + string.Join(" | ", GUI.Drawn));
+        if (GUI.Drawn.Count > 0) Console.WriteLine("gui: " + string.Join(" | ", GUI.Drawn));
         Character pet = gpc._player;
         if (pet == null) return;
         Vector3 p = pet.transform.position;

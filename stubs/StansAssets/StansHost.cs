@@ -43,6 +43,10 @@ public static class StansAssetsHost
         AndroidNativeHost.Reset();
         GooglePlayHost.Reset();
         AdsHost.Reset();
+        UM_AdManager.ResetInterestitialActions();
+        UM_AdManager.OnRewardedAdLoaded = UM_AdManager.OnRewardedAdOpened = UM_AdManager.OnRewardedAdClosed = delegate { };
+        UM_AdManager.OnRewardedAdLoadFail = delegate { };
+        UM_AdManager.OnRewardedAdWatched = delegate { };
         ShareHost.Reset();
         SA.Analytics.Google.AnalyticsHost.Reset();
     }

@@ -84,7 +84,7 @@ namespace UnityEngine
             for (int pass = 0; pass < 5; pass++)
             {
                 var roots = new List<GameObject>();
-                foreach (GameObject g in s_objects) if (!g.m_destroyed && g.m_transform.m_parent == null) roots.Add(g);
+                foreach (GameObject g in s_objects) if (!g.m_destroyed && (object)g.m_transform.m_parent == null) roots.Add(g);
                 if (roots.Count == 0) break;
                 foreach (GameObject g in roots) DestroyNow(g);
             }
@@ -257,7 +257,7 @@ namespace UnityEngine
         internal static void RecomputeActive(GameObject g)
         {
             Transform p = g.m_transform.m_parent;
-            g.m_activeH = g.m_activeSelf && (p == null || p.m_go.m_activeH);
+            g.m_activeH = g.m_activeSelf && ((object)p == null || p.m_go.m_activeH);
             s_version++;
             foreach (Transform c in g.m_transform.m_children) RecomputeActive(c.m_go);
         }
@@ -267,7 +267,7 @@ namespace UnityEngine
         {
             if (g.m_destroyed) return;
             Transform p = g.m_transform.m_parent;
-            bool now = g.m_activeSelf && (p == null || p.m_go.m_activeH);
+            bool now = g.m_activeSelf && ((object)p == null || p.m_go.m_activeH);
             if (now == g.m_activeH) return;
             g.m_activeH = now;
             s_version++;
@@ -385,7 +385,7 @@ namespace UnityEngine
                         if (c.m_awoken && !c.m_destroyed) Call(c, ScriptInfo.Of(c.GetType()).onDestroy, null);
                 if (g.m_destroyed) return;
                 Transform t = g.m_transform;
-                if (t.m_parent != null) { t.m_parent.m_children.Remove(t); t.m_parent = null; }
+                if ((object)t.m_parent != null) { t.m_parent.m_children.Remove(t); t.m_parent = null; }
                 foreach (GameObject x in all)
                 {
                     x.m_destroyed = true;

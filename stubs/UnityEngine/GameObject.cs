@@ -41,7 +41,7 @@ namespace UnityEngine
         internal GameObject Root()
         {
             Transform t = m_transform;
-            while (t.m_parent != null) t = t.m_parent;
+            while ((object)t.m_parent != null) t = t.m_parent;
             return t.m_go;
         }
 

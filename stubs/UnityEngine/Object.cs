@@ -171,10 +171,23 @@ namespace UnityEngine
             return s_fields[type] = list.ToArray();
         }
 
+        // Marks a value that the engine would not serialize (a dictionary, a plain non-[Serializable] object):
+        // the copy keeps what its own constructor gave it.
+        static readonly object Keep = new object();
+
         static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
         {
             foreach (FieldInfo f in FieldsOf(src.GetType()))
-                f.SetValue(dst, CloneValue(f.GetValue(src), map, depth));
+            {
+                object v = CloneValue(f.GetValue(src), map, depth);
+                if (!ReferenceEquals(v, Keep)) f.SetValue(dst, v);
+            }
+        }
+
+        static object CloneElement(object v, Dictionary<object, object> map, int depth)
+        {
+            object c = CloneValue(v, map, depth);
+            return ReferenceEquals(c, Keep) ? v : c;
         }
 
         static bool IsPlainSerializable(Type t)
@@ -195,13 +208,13 @@ namespace UnityEngine
                 var copy = (Array)a.Clone();
                 Type et = t.GetElementType();
                 if (!et.IsValueType && et != typeof(string))
-                    for (int i = 0; i < copy.Length; i++) copy.SetValue(CloneValue(a.GetValue(i), map, depth + 1), i);
+                    for (int i = 0; i < copy.Length; i++) copy.SetValue(CloneElement(a.GetValue(i), map, depth + 1), i);
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(t);
-                foreach (object item in (IList)v) list.Add(CloneValue(item, map, depth + 1));
+                foreach (object item in (IList)v) list.Add(CloneElement(item, map, depth + 1));
                 return list;
             }
             if (IsPlainSerializable(t))
@@ -213,7 +226,7 @@ namespace UnityEngine
                 CopyFields(v, c, map, depth + 1);
                 return c;
             }
-            return v;
+            return Keep;
         }
     }
 }

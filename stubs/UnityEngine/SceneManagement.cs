@@ -29,7 +29,7 @@ namespace UnityEngine.SceneManagement
         {
             var list = new List<GameObject>();
             foreach (GameObject g in Engine.LiveObjects())
-                if (g.m_transform.m_parent == null && g.m_scene == d) list.Add(g);
+                if ((object)g.m_transform.m_parent == null && g.m_scene == d) list.Add(g);
             return list.ToArray();
         }
     }

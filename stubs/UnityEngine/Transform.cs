@@ -43,18 +43,18 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == m_parent) return;
-            for (Transform a = p; a != null; a = a.m_parent)
-                if (a == this) { Debug.LogError("Cannot make a transform a child of itself or of its children."); return; }
+            if (ReferenceEquals(p, m_parent)) return;
+            for (Transform a = p; (object)a != null; a = a.m_parent)
+                if (ReferenceEquals(a, this)) { Debug.LogError("Cannot make a transform a child of itself or of its children."); return; }
             Vector3 wp = position, ws = LossyScale();
             Quaternion wr = rotation;
-            if (m_parent != null) { m_go.m_scene = m_go.Root().m_scene; m_parent.m_children.Remove(this); }
+            if ((object)m_parent != null) { m_go.m_scene = m_go.Root().m_scene; m_parent.m_children.Remove(this); }
             m_parent = p;
-            if (p != null) p.m_children.Add(this);
+            if ((object)p != null) p.m_children.Add(this);
             if (worldPositionStays)
             {
                 position = wp; rotation = wr;
-                Vector3 ps = p != null ? p.LossyScale() : Vector3.one;
+                Vector3 ps = (object)p != null ? p.LossyScale() : Vector3.one;
                 m_ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
             Engine.RefreshActive(m_go);
@@ -64,7 +64,7 @@ namespace UnityEngine
         internal Vector3 LossyScale()
         {
             Vector3 s = m_ls;
-            for (Transform a = m_parent; a != null; a = a.m_parent) s = Vector3.Scale(s, a.m_ls);
+            for (Transform a = m_parent; (object)a != null; a = a.m_parent) s = Vector3.Scale(s, a.m_ls);
             return s;
         }
 
@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             CopyTo(t);
             t.m_parent = m_parent;
-            if (m_parent != null) m_parent.m_children[m_parent.m_children.IndexOf(this)] = t;
+            if ((object)m_parent != null) m_parent.m_children[m_parent.m_children.IndexOf(this)] = t;
             foreach (Transform c in m_children) { c.m_parent = t; t.m_children.Add(c); }
             m_children.Clear();
             m_parent = null;
@@ -87,13 +87,13 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => m_parent == null ? m_lp : m_parent.TransformPoint(m_lp);
-            set => m_lp = m_parent == null ? value : m_parent.InverseTransformPoint(value);
+            get => (object)m_parent == null ? m_lp : m_parent.TransformPoint(m_lp);
+            set => m_lp = (object)m_parent == null ? value : m_parent.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
-            get => m_parent == null ? m_lr : m_parent.rotation * m_lr;
-            set => m_lr = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
+            get => (object)m_parent == null ? m_lr : m_parent.rotation * m_lr;
+            set => m_lr = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
@@ -104,11 +104,11 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = m_lr * Vector3.Scale(m_ls, p) + m_lp;
-            return m_parent == null ? v : m_parent.TransformPoint(v);
+            return (object)m_parent == null ? v : m_parent.TransformPoint(v);
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 v = (m_parent == null ? p : m_parent.InverseTransformPoint(p)) - m_lp;
+            Vector3 v = ((object)m_parent == null ? p : m_parent.InverseTransformPoint(p)) - m_lp;
             v = Quaternion.Inverse(m_lr) * v;
             return new Vector3(Div(v.x, m_ls.x), Div(v.y, m_ls.y), Div(v.z, m_ls.z));
         }
