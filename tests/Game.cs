@@ -28,6 +28,8 @@ public static class Game
         if (File.Exists(PrefsPath)) File.Delete(PrefsPath);
         PlayerPrefs.Reload();
         UnityEngine.Random.InitState(7);
+        // The level's shuffle has its own Random; seeded here so every run builds the same tower.
+        typeof(MyExtension).GetField("rng", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new System.Random(7));
         if (prefs != null) prefs();
     }
 

@@ -41,6 +41,9 @@ namespace UnityEngine
             s_inFrame = true;
             try
             {
+                // Destroys asked for between frames (a host's click) end before this frame, as
+                // Unity ends them with the frame whose Update made the click.
+                RunDestroys();
                 Time.s_frameCount++;
                 Time.s_unscaledDelta = FrameSeconds;
                 Time.s_unscaledTime += FrameSeconds;

@@ -1,0 +1,415 @@
+// Jobs 19–26 (the scripts that no scene needs or that run beside the game) and the rules they rest on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using EvnoTra.Login;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ScriptsTests
+{
+    // Steps frames (bounded) until `done`; the WWW stand-in waits up to 50 ms real time per check.
+    static void StepUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++) Engine.Frame();
+        Assert.True(done(), "no answer within 600 frames");
+    }
+
+    static void Login(string account)
+    {
+        Host.Do("account facebook " + account);
+        Host.Do("add FacebookManager");
+        Host.Do("call FacebookManager.FbLogIn");
+        Engine.Step(1);
+        Assert.True(FB.IsLoggedIn);
+    }
+
+    // Job 19.
+    [Fact]
+    public void FBControllerLogsInReadsTheNameSharesAndLogsOut()
+    {
+        Game.Start();
+        Game.Claim(); // game time runs again (the share waits on Invoke)
+        FBController fb = Object.FindObjectOfType<FBController>();
+        Assert.True(FB.IsInitialized);
+        Host.Do("account facebook Ann Lee");
+        Host.Click("Settings");
+        Host.Click("FacebookLogin");
+        Engine.Step(1);
+        Assert.True(FB.IsLoggedIn);
+        Assert.False(string.IsNullOrEmpty(fb.fbAccessToken));
+        Assert.Equal("Ann Lee", fb.fbname);
+        // A successful login shares the score 0.25 s later: publish permission, then the screenshot.
+        FacebookPost photo = Assert.Single(FacebookHost.Posts, p => p.Kind == "photo");
+        Assert.StartsWith("I scored 0 in Pet Jump. Can you jump better than me?", photo.Message);
+        Assert.NotEmpty(photo.Image);
+        Assert.Contains("Facebook LogIn Success", AndroidNativeHost.Toasts);
+        Assert.Contains("Sharing Success", AndroidNativeHost.Toasts);
+
+        Host.Do("call FBController.FeedShare");
+        Host.Do("call FBController.RequestChallenge");
+        Engine.RunFrames(3);
+        Assert.Contains(FacebookHost.Posts, p => p.Kind == "feed" && p.Message == "your score: 200");
+        Assert.Contains(FacebookHost.Posts, p => p.Kind == "request" && p.Message == "Check it out.");
+        Host.Click("FacebookLogout");
+        Assert.False(FB.IsLoggedIn);
+    }
+
+    // Job 20.
+    [Fact]
+    public void FacebookManagerLogsInWithTheResponseLoadsThePictureAndLogsOut()
+    {
+        Game.Reset();
+        Host.Do("account facebook Ann Lee");
+        Host.Do("add FacebookManager");
+        FacebookLoginResponse got = null;
+        string failed = null;
+        FacebookManager.Instance.FbLogIn(r => got = r, e => failed = e);
+        Engine.Step(1);
+        Assert.Null(failed);
+        Assert.Equal(FacebookHost.Account.Id, got.id);
+        Assert.Equal("Ann Lee", got.name);
+        Assert.Equal("ann.lee@example.com", got.email);
+        Assert.Equal("", got.gender);
+        Assert.Equal(256, got.profilepic.width);
+
+        Texture2D pic = null;
+        FacebookManager.Instance.LoadFbPic(t => pic = t);
+        Engine.RunFrames(3);
+        Assert.Equal(256, pic.height);
+        Host.Do("call FacebookManager.FbLogout");
+        Assert.False(FB.IsLoggedIn);
+    }
+
+    // Job 21.
+    [Fact]
+    public void GoogleLoginManagerSignsInTheDeviceAccount()
+    {
+        Game.Reset();
+        Host.Do("account google Ann Lee");
+        Host.Do("add GoogleLoginManager");
+        GoogleLoginResponse got = null;
+        string failed = null;
+        GoogleLoginManager.Instance.GoogleConnect(r => got = r, e => failed = e);
+        Engine.Step(1);
+        Assert.Null(failed);
+        Assert.Equal(GooglePlayHost.Account.Id, got.id);
+        Assert.Equal("Ann Lee", got.name);
+        Assert.Equal("ann.lee@example.com", got.email);
+    }
+
+    // Job 21.
+    [Fact]
+    public void GoogleEventListenerParsesTheSignInMessages()
+    {
+        Game.Reset();
+        Host.Do("add GoogleEventListener");
+        GoogleEventListener listener = Object.FindObjectOfType<GoogleEventListener>();
+        var got = new List<GoogleEventListener.IOSLoginCallback>();
+        listener.LoginCallback = c => got.Add(c);
+
+        Host.Call("GoogleEventListener.OnMessageReceived", new[] { "42,Ann Lee,Ann,ann@example.com,token-1" });
+        GoogleEventListener.IOSLoginCallback ok = got[0];
+        Assert.True(ok.isLoginSuccess);
+        Assert.Equal(("42", "Ann Lee", "Ann", "ann@example.com", "token-1"), (ok.userId, ok.profileName, ok.givenName, ok.emailId, ok.accessToken));
+        Assert.Equal(("42", "Ann Lee", "ann@example.com"), (listener.userID, listener.profileName, listener.email));
+
+        Host.Call("GoogleEventListener.OnMessageReceived", new[] { "ERROR" });
+        Host.Call("GoogleEventListener.OnSignInError", new string[0]);
+        Assert.All(got.Skip(1), c => { Assert.False(c.isLoginSuccess); Assert.Null(c.userId); });
+        // Fewer than five fields throw before the callback.
+        Assert.Throws<IndexOutOfRangeException>(() => listener.OnMessageReceived("7,Bob"));
+        Assert.Equal(3, got.Count);
+    }
+
+    // Job 22.
+    [Fact]
+    public void NotificationsAreScheduledAndDeliveredWhenDue()
+    {
+        Game.Reset();
+        Host.Do("add LocalNotificationManager");
+        Host.Do("call LocalNotificationManager.ScheduleNotification Hello Come-back 5");
+        Host.Do("add LocalNotificationDemo");
+        LocalNotificationDemo demo = Object.FindObjectOfType<LocalNotificationDemo>();
+        demo.title = "Daily";
+        demo.message = "Reward waiting";
+        demo.time = 2;
+        Host.Do("call LocalNotificationDemo.SendLocalNotification");
+
+        Assert.Equal(2, AndroidNativeHost.Notifications.Count);
+        AndroidNotificationBuilder first = AndroidNativeHost.Notifications[0], second = AndroidNativeHost.Notifications[1];
+        Assert.Equal(("Hello", "Come-back", 5), (first.Title, first.Message, first.Seconds));
+        Assert.Equal(("Daily", "Reward waiting", 2), (second.Title, second.Message, second.Seconds));
+        Assert.NotEqual(first.Id, second.Id);
+        Engine.Step(2.5f);
+        Assert.True(second.Delivered);
+        Assert.False(first.Delivered);
+        Engine.Step(3);
+        Assert.True(first.Delivered);
+    }
+
+    // Job 23, and ServerManager online: the server's time, then no answer once the server is gone.
+    [Fact]
+    public void ServerTimeAndInternetCheckAnswerFromTheTimeZoneServer()
+    {
+        Game.Reset();
+        string before = Environment.GetEnvironmentVariable("UNITY_WWW_BASE");
+        TimeZoneServer.TimeZoneServer server = TimeZoneServer.TimeZoneServer.Start();
+        try
+        {
+            Environment.SetEnvironmentVariable("UNITY_WWW_BASE", server.Url);
+            Host.Do("add ServerManager");
+            Host.Do("add InternetConnectionCheck");
+            ServerResponse time = null;
+            var online = new List<bool>();
+            ServerManager.Instance.GetServerTime(r => time = r);
+            InternetConnectionCheck.Instance.CheckInternet(online.Add);
+            StepUntil(() => time != null && online.Count > 0);
+            Assert.True(time.connectionStatus);
+            Assert.StartsWith(DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), time.timeStamp);
+            Assert.Equal(new[] { true }, online);
+
+            server.Stop();
+            ServerResponse late = null;
+            var stopped = new List<bool>();
+            ServerManager.Instance.GetServerTime(r => late = r);
+            InternetConnectionCheck.Instance.CheckInternet(stopped.Add);
+            StepUntil(() => late != null && stopped.Count > 0);
+            Assert.False(late.connectionStatus);
+            Assert.Equal("", late.timeStamp);
+            Assert.Equal(new[] { false }, stopped);
+        }
+        finally
+        {
+            server.Dispose();
+            Environment.SetEnvironmentVariable("UNITY_WWW_BASE", before);
+        }
+    }
+
+    // Rule: offline, ServerManager answers at once without a request; CheckInternet answers false at
+    // once and again when its request fails (its comment: the callback can fire twice).
+    [Fact]
+    public void OfflineChecksAnswerNoConnection()
+    {
+        Game.Reset();
+        Host.Do("network off");
+        ServerResponse time = null;
+        ServerManager.Instance.GetServerTime(r => time = r);
+        Assert.False(time.connectionStatus);
+        Assert.Equal("", time.timeStamp);
+        var answers = new List<bool>();
+        InternetConnectionCheck.Instance.CheckInternet(answers.Add);
+        Assert.Equal(new[] { false }, answers);
+        StepUntil(() => answers.Count == 2);
+        Assert.Equal(new[] { false, false }, answers);
+    }
+
+    // Job 24.
+    [Fact]
+    public void ClipboardToastAndCoroutinerRun()
+    {
+        Game.Reset();
+        Host.Do("call UniClipboard.SetText Copied-42");
+        Assert.Equal("Copied-42", AndroidJavaBridge.ClipboardText);
+        AndroidJavaBridge.ClipboardText = "From the device";
+        Assert.Equal("From the device", Host.Call("UniClipboard.GetText", new string[0]));
+
+        int toasts = AndroidJavaBridge.Toasts.Count;
+        Host.Do("call ToastPlugin.ToastHelper.ShowToast Hello");
+        Assert.Equal(toasts + 1, AndroidJavaBridge.Toasts.Count);
+        Assert.Equal("Hello", AndroidJavaBridge.Toasts.Last());
+
+        var times = new List<float>();
+        IEnumerator Work()
+        {
+            times.Add(Time.time);
+            yield return new WaitForSeconds(0.5f);
+            times.Add(Time.time);
+        }
+        Coroutiner.StartCoroutine(Work());
+        Assert.NotNull(GameObject.Find("Coroutiner"));
+        Engine.Step(1);
+        Assert.Equal(2, times.Count);
+        Assert.True(times[1] - times[0] >= 0.5f);
+        // The hidden runner goes once its coroutine ends.
+        Assert.Null(GameObject.Find("Coroutiner"));
+    }
+
+    // Job 25 and the rule: Pay answers unpaid, an error result.
+    [Fact]
+    public void PayAnswersUnpaid()
+    {
+        Game.Reset();
+        Host.Do("add Facebook.Unity.Example.Pay");
+        Host.Do("gui Call Pay");
+        Engine.RunFrames(2);
+        Assert.Contains("label: Error - Check log for details", GUI.Drawn);
+        Assert.Contains(GUI.Drawn, d => d.StartsWith("label: Error Response:") && d.Contains("no purchase was made"));
+        Assert.Empty(FacebookHost.Posts);
+    }
+
+    // Job 25: the other example menus, signed in through FacebookManager.
+    [Fact]
+    public void FacebookExampleMenusRefreshTheTokenLogAnEventAndGetTheAppLink()
+    {
+        Game.Reset();
+        Login("Ann Lee");
+        string token = AccessToken.CurrentAccessToken.TokenString;
+        Host.Do("add Facebook.Unity.Example.AccessTokenMenu");
+        Host.Do("gui Refresh Access Token");
+        Engine.RunFrames(2);
+        Assert.NotEqual(token, AccessToken.CurrentAccessToken.TokenString);
+        Assert.Contains("label: Success - Check log for details", GUI.Drawn);
+
+        Host.Do("add Facebook.Unity.Example.AppEvents");
+        Host.Do("gui Log FB App Event");
+        FacebookAppEvent e = Assert.Single(FacebookHost.AppEvents);
+        Assert.Equal(AppEventName.UnlockedAchievement, e.Name);
+        Assert.Null(e.ValueToSum);
+        Assert.Equal("Clicked 'Log AppEvent' button", e.Parameters[AppEventParameterName.Description]);
+        Assert.Contains("label: Logged FB.AppEvent", GUI.Drawn);
+
+        Host.Do("add Facebook.Unity.Example.AppLinks");
+        Assert.Contains("button: Fetch Deferred App Link", GUI.Drawn);
+        Host.Do("gui Get App Link");
+        Engine.RunFrames(2);
+        Assert.Equal(2, GUI.Drawn.Count(d => d == "label: Success - Check log for details"));
+        Assert.Contains(GUI.Drawn, d => d.StartsWith("label: Success Response:") && d.Contains("\"url\":\"\""));
+    }
+
+    // Job 26: lifetimes.
+    [Fact]
+    public void DestroyAfterTimeAndDontDestroyOnLoadKeepTheirLifetimes()
+    {
+        Game.Reset();
+        DestroyAfterTime timed = new GameObject("Timed").AddComponent<DestroyAfterTime>();
+        Scenes.Set(timed, "_destroyTime", 1f);
+        Host.Do("add DontDestroyOnLoad");
+        GameObject kept = GameObject.Find("DontDestroyOnLoad"), plain = new GameObject("Plain");
+        Engine.Step(0.5f);
+        Assert.True(timed != null);
+        Engine.Step(0.6f);
+        Assert.True(timed == null);
+
+        Engine.RegisterScene("ScriptsTestsEmpty", () => { });
+        SceneManager.LoadScene("ScriptsTestsEmpty");
+        Engine.Frame();
+        Assert.True(plain == null);
+        Assert.True(kept != null);
+    }
+
+    // Job 26: transforms over frames, and the break state's callbacks.
+    [Fact]
+    public void RotationComponentsTurnTheirTransformsOverFrames()
+    {
+        Game.Reset();
+        GameObject parent = new GameObject("Parent");
+        GameObject ui = new GameObject("Ui");
+        ui.transform.SetParent(parent.transform, false);
+        UIRotation uiRotation = ui.AddComponent<UIRotation>();
+        Scenes.Set(uiRotation, "Direction", new Vector3(0, 0, 1));
+        Scenes.Set(uiRotation, "Speed", 2f);
+        Host.Do("add RotateObject");
+        Host.Do("call RotateObject.StartRotation 0 0 true"); // equal angles: spins 1 degree a frame
+        Transform spin = Object.FindObjectOfType<RotateObject>().transform;
+        Transform still = new GameObject("Still").AddComponent<RotateObject>().transform;
+        Host.Do("add ScaleObject");
+        Transform scaled = GameObject.Find("ScaleObject").transform;
+
+        float z = ui.transform.localEulerAngles.z, y = spin.localEulerAngles.y;
+        Engine.RunFrames(30);
+        Assert.Equal(60f, Mathf.DeltaAngle(z, ui.transform.localEulerAngles.z), 2);
+        Assert.Equal(30f, Mathf.DeltaAngle(y, spin.localEulerAngles.y), 2);
+        Assert.Equal(Quaternion.identity, still.localRotation);
+        Assert.Equal(Vector3.one, scaled.localScale); // ScaleObject carries no state
+
+        Animator animator = new GameObject("Ring").AddComponent<Animator>();
+        animator.Play("Break");
+        BreakAnimationController state = ScriptableObject.CreateInstance<BreakAnimationController>();
+        state.OnStateEnter(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+        Engine.Step(1.5f);
+        state.OnStateUpdate(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+        state.OnStateMove(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+        state.OnStateExit(animator, animator.GetCurrentAnimatorStateInfo(0), 0);
+    }
+
+    // Job 26 and the rule: Shuffle keeps every element (and leaves 0 or 1 items alone).
+    [Fact]
+    public void ShuffleKeepsEveryElement()
+    {
+        List<int> list = Enumerable.Range(1, 50).ToList();
+        list.Shuffle();
+        Assert.Equal(Enumerable.Range(1, 50), list.OrderBy(x => x));
+        Assert.NotEqual(Enumerable.Range(1, 50), list);
+        var one = new List<string> { "a" };
+        one.Shuffle();
+        Assert.Equal(new[] { "a" }, one);
+        var none = new List<int>();
+        none.Shuffle();
+        Assert.Empty(none);
+    }
+
+    // Rule: the sign-ins without an account fail; none reaches a success callback, FacebookManager
+    // reports auth failure through SPFacebook.PostCallback (not onFailure), Google's sign-in just
+    // stays disconnected; a Google connection with no success callback goes to onFailure.
+    [Fact]
+    public void SignInsWithoutAnAccountFail()
+    {
+        Game.Start();
+        Game.Claim();
+        FBController fb = Object.FindObjectOfType<FBController>();
+        Host.Click("Settings");
+        Host.Click("FacebookLogin");
+        Host.Do("add FacebookManager");
+        Host.Do("add GoogleLoginManager");
+        var called = new List<string>();
+        FacebookManager.Instance.FbLogIn(r => called.Add("fb ok"), e => called.Add("fb failed"));
+        GoogleLoginManager.Instance.GoogleConnect(r => called.Add("google ok"), e => called.Add("google failed"));
+        Engine.Step(1);
+        Assert.False(FB.IsLoggedIn);
+        Assert.Null(fb.fbAccessToken);
+        Assert.Empty(FacebookHost.Posts);
+        Assert.DoesNotContain("Facebook LogIn Success", AndroidNativeHost.Toasts);
+        Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.State);
+        Assert.Empty(called);
+
+        Host.Do("account google Ann Lee");
+        string failure = null;
+        GoogleLoginManager.Instance.GoogleConnect(null, e => failure = e);
+        Engine.Step(1);
+        Assert.Equal("Opps, user data load failed, something was wrong", failure);
+    }
+
+    // Rule: PlayerPrefsHandler's defaults and clamps.
+    [Fact]
+    public void PlayerPrefsHandlerDefaultsAndClamps()
+    {
+        Game.Reset();
+        Host.Do("add PlayerPrefsHandler");
+        PlayerPrefsHandler p = PlayerPrefsHandler.Instance;
+        string firstDay = new DateTime(2018, 1, 1).ToString();
+        Assert.Equal((1, 1, 1, 0, 0), (p.CurrentPlayerLevel, p.SoundVolume, p.MusicVolume, p.ReviveCount, p.BestScore));
+        Assert.Equal(("Day0", firstDay, firstDay, ""), (p.LastRewardClaimedDay, p.InstalledDate, p.LastRewardedDate, p.CharacterUsed));
+        Assert.Equal((1, 1, 0, 0, 0, 0), (p.CompletedOneGamePlay, p.HighScoreReached, p.GamePlaySession, p.GamePlaySessionInLevel, p.ReviveUsedCount, p.DieCount));
+
+        foreach ((int set, int kept) in new[] { (0, 1), (31, 30), (17, 17) })
+        {
+            p.CurrentPlayerLevel = set;
+            Assert.Equal(kept, p.CurrentPlayerLevel);
+        }
+        foreach ((int set, int kept) in new[] { (-2, 0), (9, 5), (3, 3) })
+        {
+            p.ReviveCount = set;
+            Assert.Equal(kept, p.ReviveCount);
+        }
+        p.SoundVolume = 0;
+        p.MusicVolume = 0;
+        p.LastRewardClaimedDay = "Day3";
+        Assert.Equal((0, 0, "Day3"), (PlayerPrefs.GetInt("Sound"), PlayerPrefs.GetInt("Music"), PlayerPrefs.GetString("LastRewardClaimedDay")));
+    }
+}
