@@ -36,11 +36,13 @@ public static class Program
 
 public static class Host
 {
-    const float Frame = 1f / 60f;
+    // While paused the application is in the background: `wait` runs no frames.
+    static bool paused;
 
     // Registers the scene builders, loads the first scene and lets the splash run into Main.
     public static void Start()
     {
+        paused = false;
         Scenes.Register();
         SceneManager.LoadScene("Splash");
         Engine.Step(6f);
@@ -55,7 +57,7 @@ public static class Host
         {
             switch (w[0].ToLowerInvariant())
             {
-                case "wait": Engine.Step(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
+                case "wait": float seconds = float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture); if (paused) Engine.Sleep(seconds); else Engine.Step(seconds); break;
                 case "tap": Tap(); break;
                 case "drag": Drag(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture)); break;
                 case "click": Click(rest); break;
@@ -64,8 +66,8 @@ public static class Host
                 case "answer": Say(AndroidNativeHost.Answer(w[1] == "yes" ? AndroidDialogResult.YES : AndroidDialogResult.NO), "no dialog is open"); Engine.Frame(); break;
                 case "ad": Say(w[1] == "reward" ? AdsHost.Reward() : AdsHost.Close(), "no ad is open"); Engine.Frame(); break;
                 case "network": Application.internetReachability = w[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
-                case "pause": Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); break;
-                case "resume": Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); Engine.Frame(); break;
+                case "pause": Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); paused = true; break;
+                case "resume": paused = false; Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); Engine.Frame(); break;
                 case "account": Account(w[1], rest.Substring(w[1].Length).Trim()); break;
                 case "add": new GameObject(rest).AddComponent(FindType(rest)); Engine.Frame(); break;
                 case "call": Call(w[1], w.Skip(2).ToArray()); Engine.RunFrames(2); break;

@@ -36,22 +36,11 @@ public class FeaturesTests
         if (Game.Tutorial.activeSelf) Host.Click("TutorialClose");
     }
 
-    // Starts the run (tap) and turns the tower, letting the pet fall through each hole on the way,
-    // until it lands on an obstacle; then waits for the revive offer.
+    // Starts the run (tap), lands the pet on an obstacle and waits for the revive offer.
     static void Die()
     {
         Host.Do("tap");
-        bool waited = false;
-        for (int i = 0; i < 80 && Game.Pet.myState != AnimalState.Die; i++)
-        {
-            PlatformPiece ring = Game.RingBelow();
-            int k = Game.PieceUnderPet(ring);
-            Transform piece = k >= 0 ? ring.transform.GetChild(0).GetChild(k) : null;
-            // Waits over a hole or an obstacle; a pet caught on a hole's edge gets a small nudge.
-            if (!waited && piece != null && (Game.IsHole(piece) || Game.IsObstacle(piece))) { Engine.Step(1); waited = true; }
-            else { Host.Do(waited ? "drag 40" : "drag 110"); waited = false; }
-        }
-        Assert.Equal(AnimalState.Die, Game.Pet.myState);
+        Game.DieOnObstacle();
         Engine.Step(2.5f);
         Assert.True(Game.Panel("ReviveScreen").activeSelf);
     }

@@ -1,5 +1,6 @@
 // Starts the game as the example does, on fresh PlayerPrefs and fresh stand-ins, and plays it.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.norlefen;
@@ -80,26 +81,37 @@ public static class Game
         return -1;
     }
 
-    // Turns the tower (as drags would) until a piece of the ring below that `wanted` accepts is
-    // under the pet; false if the ring has none.
-    public static bool TurnTo(Func<Transform, bool> wanted)
-    {
-        PlatformPiece ring = RingBelow();
-        for (int turn = 0; turn < 12; turn++)
-        {
-            if (wanted(ring.transform.GetChild(0).GetChild(PieceUnderPet(ring)))) return true;
-            Host.Do("drag 110");
-        }
-        return false;
-    }
-
     public static bool IsHole(Transform piece) { return !piece.gameObject.activeSelf; }
     public static bool IsObstacle(Transform piece) { return piece.gameObject.activeSelf && piece.CompareTag("Obstacle"); }
 
-    // Turns a hole under the pet and lets it fall through to the next ring.
-    public static void PassRing()
+    // Turns the tower (as drags do) a piece at a time, while the pet is high above the ring below,
+    // towards the nearest piece that `wanted` accepts by a way that crosses no obstacle, and
+    // centres that piece under the pet; lets the pet fall and land in between; stops when `done`.
+    public static void Walk(Func<Transform, bool> wanted, Func<bool> done, float seconds = 60)
     {
-        Assert.True(TurnTo(IsHole), "no hole in the ring below");
-        Engine.Step(2);
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+        {
+            PlatformPiece ring = RingBelow();
+            List<Transform> p = ring.transform.GetChild(0).Cast<Transform>().ToList();
+            int at = PieceUnderPet(ring), to = at;
+            bool high = Pet.transform.position.y > ring.transform.position.y + 1.5f;
+            if (at >= 0 && !wanted(p[at]) && p.Any(wanted))
+            {
+                to = (at + 1) % 12;
+                for (int d = 11; d >= 1; d--)
+                    foreach (int s in new[] { -1, 1 })
+                        if (wanted(p[(at + 12 + s * d) % 12]) && Enumerable.Range(1, d - 1).All(k => !IsObstacle(p[(at + 12 + s * k) % 12]))) to = (at + 12 + s) % 12;
+            }
+            float off = at < 0 ? 0 : Mathf.DeltaAngle(p[to].eulerAngles.y, 0);
+            if (Mathf.Abs(off) < 4 || (to != at && !high)) { Engine.Frame(); continue; }
+            Host.Do("drag " + (-off * 3.6f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    // Goes down to the first ring with an obstacle and lands on one.
+    public static void DieOnObstacle()
+    {
+        Walk(x => x.parent.Cast<Transform>().Any(IsObstacle) ? IsObstacle(x) : IsHole(x), () => Pet.myState == AnimalState.Die);
+        Assert.Equal(AnimalState.Die, Pet.myState);
     }
 }

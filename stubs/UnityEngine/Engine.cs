@@ -78,6 +78,8 @@ namespace UnityEngine
             finally { s_inFrame = false; }
         }
 
+        // The application is in the background: real time passes and no frame runs.
+        public static void Sleep(float seconds) => Time.s_slept += seconds;
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) Frame(); }
         public static void Step(float seconds) => RunFrames((int)Math.Ceiling(seconds / FrameSeconds - 1e-4));
 
@@ -95,7 +97,7 @@ namespace UnityEngine
             s_objects.Clear(); s_pendingStart.Clear(); s_updates.Clear(); s_fixed.Clear(); s_late.Clear(); s_gui.Clear();
             s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
             s_suppress = 0; s_fixedAcc = 0; s_version++;
-            Time.s_frameCount = 0; Time.s_time = Time.s_unscaledTime = Time.s_delta = Time.s_unscaledDelta = 0;
+            Time.s_frameCount = 0; Time.s_time = Time.s_unscaledTime = Time.s_delta = Time.s_unscaledDelta = Time.s_slept = 0;
             Time.s_timeScale = 1; Time.fixedDeltaTime = 0.02f;
             SceneManager.ResetState();
             Resources.ResetState();

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double s_time, s_unscaledTime, s_delta, s_unscaledDelta;
+        internal static double s_time, s_unscaledTime, s_delta, s_unscaledDelta, s_slept;
         internal static float s_timeScale = 1f;
         internal static int s_frameCount;
 
@@ -12,7 +12,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime => (float)s_unscaledDelta;
         public static float time => (float)s_time;
         public static float unscaledTime => (float)s_unscaledTime;
-        public static float realtimeSinceStartup => (float)s_unscaledTime;
+        // Keeps counting while the application sleeps in the background (Engine.Sleep).
+        public static float realtimeSinceStartup => (float)(s_unscaledTime + s_slept);
         public static int frameCount => s_frameCount;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale
