@@ -174,6 +174,7 @@ public static class Host
         {
             Type pt = p.ParameterType;
             if (typeof(Delegate).IsAssignableFrom(pt)) values.Add(Callback(pt, p.Name));
+            else if (pt == typeof(IEnumerator)) values.Add(Coroutine(p.Name));
             else if (pt != typeof(string) && typeof(IEnumerable).IsAssignableFrom(pt)) { values.Add(new List<string>(args.Skip(next))); next = args.Length; }
             else if (next < args.Length) values.Add(Parse(pt, args[next++]));
             else values.Add(p.HasDefaultValue ? p.DefaultValue : null);
@@ -198,6 +199,14 @@ public static class Host
         var array = System.Linq.Expressions.Expression.NewArrayInit(typeof(object), ps.Select(p => System.Linq.Expressions.Expression.Convert(p, typeof(object))));
         var body = System.Linq.Expressions.Expression.Call(print, System.Linq.Expressions.Expression.Constant(name), array);
         return System.Linq.Expressions.Expression.Lambda(delegateType, body, ps).Compile();
+    }
+
+    // An IEnumerator parameter gets a coroutine that waits a second and says so.
+    static IEnumerator Coroutine(string name)
+    {
+        Console.WriteLine(name + " started at " + Time.time.ToString("0.00") + " s");
+        yield return new WaitForSeconds(1f);
+        Console.WriteLine(name + " finished at " + Time.time.ToString("0.00") + " s");
     }
 
     static void Print(string name, object[] values)

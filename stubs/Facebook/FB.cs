@@ -92,7 +92,7 @@ namespace Facebook.Unity
 
     public sealed class FacebookPost
     {
-        public string Id, Kind, Message, Link; // Kind: "photo", "feed" or "request"
+        public string Id, Kind, Message; // Kind: "photo", "feed" or "request"
         public byte[] Image;
     }
 
@@ -109,7 +109,6 @@ namespace Facebook.Unity
         public static FacebookAccount Account;
         public static readonly List<FacebookPost> Posts = new List<FacebookPost>();
         public static readonly List<FacebookAppEvent> AppEvents = new List<FacebookAppEvent>();
-        public static int Activations;
 
         // Clears the account, the sign-in, FB.Init and the records (for tests).
         public static void Reset()
@@ -117,7 +116,6 @@ namespace Facebook.Unity
             Account = null;
             Posts.Clear();
             AppEvents.Clear();
-            Activations = 0;
             FB.Clear();
         }
     }
@@ -204,12 +202,6 @@ namespace Facebook.Unity
                 Log("initialized, app id " + AppId);
                 if (onInitComplete != null) onInitComplete();
             });
-        }
-
-        public static void ActivateApp()
-        {
-            FacebookHost.Activations++;
-            Log("ActivateApp");
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
@@ -431,7 +423,7 @@ namespace Facebook.Unity
             {
                 string need = NeedUser();
                 if (need != null) return Failed("FeedShare", need);
-                FacebookPost post = new FacebookPost { Id = user.Id + "_" + NextId(), Kind = "feed", Message = linkName, Link = link == null ? null : link.ToString() };
+                FacebookPost post = new FacebookPost { Id = user.Id + "_" + NextId(), Kind = "feed", Message = linkName };
                 FacebookHost.Posts.Add(post);
                 Log("feed post " + post.Id + " shared");
                 return FacebookResult.Ok(new Dictionary<string, object> { { "postId", post.Id } });

@@ -4,18 +4,16 @@ using System.Collections.Generic;
 using UnityEngine;
 using SA.Common.Pattern;
 
-public enum AndroidDialogResult { YES, NO, CLOSED }
+public enum AndroidDialogResult { YES, NO }
 
 // A native pop-up shown on the console; it stays open until the host answers it.
 public abstract class AndroidPopUp
 {
-    public string Title { get; private set; }
     public string Message { get; private set; }
     public event Action<AndroidDialogResult> ActionComplete = delegate { };
 
     protected AndroidPopUp(string title, string message, string buttons)
     {
-        Title = title;
         Message = message;
         Debug.Log("[Dialog] " + title + ": " + message + " (" + buttons + ")");
         AndroidNativeHost.Messages.Add(title + ": " + message);

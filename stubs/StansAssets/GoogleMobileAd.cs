@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SA.Common.Util;
 
-public enum GADBannerSize { BANNER, SMART_BANNER }
+public enum GADBannerSize { SMART_BANNER }
 
 public static class GoogleMobileAd
 {

@@ -133,7 +133,7 @@ public static class UM_ShareUtility
 
     private static void Share(string app, string caption, string text, Texture2D image)
     {
-        ShareHost.Shares.Add(new ShareHost.Shared { App = app, Caption = caption, Text = text, Image = image });
+        ShareHost.Shares.Add(new ShareHost.Shared { App = app, Text = text, Image = image });
         Debug.Log("[share] to " + app + ": " + (caption != null ? caption + " | " : "") + text + (image != null ? " (with image)" : ""));
     }
 }
@@ -143,7 +143,6 @@ public static class ShareHost
     public class Shared
     {
         public string App;
-        public string Caption;
         public string Text;
         public Texture2D Image;
     }

@@ -28,13 +28,10 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { AndroidJavaBridge.Invoke(className, methodName, args); }
-        public T Call<T>(string methodName, params object[] args) => As<T>(AndroidJavaBridge.Invoke(className, methodName, args));
         public void CallStatic(string methodName, params object[] args) { AndroidJavaBridge.Invoke(className, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) => As<T>(AndroidJavaBridge.Invoke(className, methodName, args));
         public T Get<T>(string fieldName) => As<T>(AndroidJavaBridge.Invoke(className, "get:" + fieldName, new object[0]));
         public T GetStatic<T>(string fieldName) => Get<T>(fieldName);
-        public void Set<T>(string fieldName, T val) { AndroidJavaBridge.Invoke(className, "set:" + fieldName, new object[] { val }); }
-        public void SetStatic<T>(string fieldName, T val) { Set(fieldName, val); }
         public void Dispose() { }
     }
 

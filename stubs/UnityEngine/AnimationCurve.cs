@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         Keyframe[] _keys;
 
-        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         public Keyframe[] keys
@@ -32,18 +31,6 @@ namespace UnityEngine
                 _keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
                 Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
             }
-        }
-
-        public int length => _keys.Length;
-        public Keyframe this[int index] => _keys[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe key)
-        {
-            if (Array.Exists(_keys, k => k.time == key.time)) return -1;
-            var list = new System.Collections.Generic.List<Keyframe>(_keys) { key };
-            keys = list.ToArray();
-            return Array.FindIndex(_keys, k => k.time == key.time);
         }
 
         public float Evaluate(float time)
@@ -62,17 +49,5 @@ namespace UnityEngine
             return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * k0.outTangent * dt
                  + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-            new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
     }
 }

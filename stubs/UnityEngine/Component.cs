@@ -20,13 +20,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) => m_go.m_tag == tag;
 
         public T GetComponent<T>() => m_go.GetComponent<T>();
-        public Component GetComponent(Type type) => m_go.GetComponent(type);
         public T[] GetComponents<T>() => m_go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => Engine.SendMessage(m_go, methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -46,14 +42,11 @@ namespace UnityEngine
                 else if (m_go.m_activeH && m_awoken && Engine.s_suppress == 0) Engine.EnableComponent(this);
             }
         }
-        public bool isActiveAndEnabled => m_enabled && m_go != null && m_go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal List<Coroutine> m_coroutines;
-
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName, object value = null)
@@ -73,12 +66,6 @@ namespace UnityEngine
             if (m_coroutines == null) return;
             foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_routine == routine) Engine.StopCoroutine(c);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == this) Engine.StopCoroutine(routine); }
-        public void StopCoroutine(string methodName)
-        {
-            if (m_coroutines == null) return;
-            foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_method == methodName) Engine.StopCoroutine(c);
-        }
         public void StopAllCoroutines()
         {
             if (m_coroutines == null) return;
@@ -87,9 +74,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
     }
 }

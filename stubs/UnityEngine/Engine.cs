@@ -483,12 +483,6 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_invokes) if (e.owner == (object)mb && (name == null || e.name == name)) e.dead = true;
         }
 
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            foreach (InvokeEntry e in s_invokes) if (!e.dead && e.owner == (object)mb && (name == null || e.name == name)) return true;
-            return false;
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_invokes.ToArray())

@@ -15,7 +15,6 @@ namespace UnityEngine
         internal string m_name;
         internal string m_tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             m_name = name ?? "";
@@ -25,18 +24,11 @@ namespace UnityEngine
             m_transform = t;
             Engine.RegisterObject(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         public Transform transform => m_transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_activeSelf;
         public bool activeInHierarchy => m_activeH && !m_destroyed;
-        public Scene scene => new Scene(Root().m_scene);
         public string tag { get => m_tag; set => m_tag = value ?? "Untagged"; }
-        public bool CompareTag(string tag) => m_tag == tag;
 
         internal GameObject Root()
         {
@@ -80,11 +72,6 @@ namespace UnityEngine
         {
             foreach (Component c in m_components) if (!c.m_destroyed && c is T t) return t;
             return default;
-        }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
         }
         public T[] GetComponents<T>()
         {
@@ -142,12 +129,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in Engine.LiveObjects()) if (g.m_activeH && g.m_tag == tag) return g;
             return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject g in Engine.LiveObjects()) if (g.m_activeH && g.m_tag == tag) list.Add(g);
-            return list.ToArray();
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (input and screen): lets the game's code run here; not the real Unity engine.
 // The host feeds one touch (finger 0) and key taps between frames; what is fed lasts one frame: at the
-// frame's end a Began/Moved touch becomes Stationary with no delta, an Ended one goes away, a tapped
-// key is reported up in the next frame. The mouse (button 0) mirrors the touch.
+// frame's end a Began/Moved touch becomes Stationary with no delta, an Ended one goes away. The mouse
+// (button 0) mirrors the touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,14 +10,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        Escape = 27
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -32,13 +29,12 @@ namespace UnityEngine
         static Touch touch;
         static Vector2 lastPosition;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         static Input() { Engine.FrameEnded += EndFrame; }
 
         public static void HostTouch(TouchPhase phase, Vector2 position, Vector2 delta)
         {
-            touch = new Touch { fingerId = 0, phase = phase, position = position, deltaPosition = delta };
+            touch = new Touch { phase = phase, position = position, deltaPosition = delta };
             hasTouch = true;
             lastPosition = position;
             if (phase == TouchPhase.Began) mouseDown = true;
@@ -51,7 +47,6 @@ namespace UnityEngine
         {
             hasTouch = mouseDown = mouseUp = false;
             keysDown.Clear();
-            keysUp.Clear();
         }
 
         static void EndFrame()
@@ -59,16 +54,13 @@ namespace UnityEngine
             if (hasTouch)
             {
                 if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) hasTouch = false;
-                else touch = new Touch { fingerId = 0, phase = TouchPhase.Stationary, position = touch.position, deltaPosition = Vector2.zero };
+                else touch = new Touch { phase = TouchPhase.Stationary, position = touch.position, deltaPosition = Vector2.zero };
             }
             mouseDown = mouseUp = false;
-            keysUp.Clear();
-            keysUp.UnionWith(keysDown);
             keysDown.Clear();
         }
 
         public static int touchCount => hasTouch ? 1 : 0;
-        public static Touch[] touches => hasTouch ? new[] { touch } : new Touch[0];
 
         public static Touch GetTouch(int index)
         {
@@ -91,8 +83,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
     }
 
     public static class SleepTimeout
@@ -105,7 +95,6 @@ namespace UnityEngine
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static float dpi => 420f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 }

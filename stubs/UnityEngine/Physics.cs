@@ -11,12 +11,9 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotation = 112
     }
-
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
     public class Rigidbody : Component
     {
@@ -26,24 +23,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public float mass { get; set; } = 1f;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            float m = mass > 0f ? mass : 1f;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / m); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / m; break;
-                default: velocity += force; break;
-            }
-        }
-
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public class Collider : Component
@@ -68,13 +47,6 @@ namespace UnityEngine
         internal virtual bool LocalBox(out Vector3 center, out Vector3 size) { center = size = Vector3.zero; return false; }
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = Vector3.one;
-        internal override bool LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; return true; }
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center { get; set; }
@@ -95,7 +67,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         internal override bool LocalBox(out Vector3 c, out Vector3 s)
         {
@@ -107,20 +78,10 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        internal ContactPoint(Vector3 point, Vector3 normal) { this.point = point; this.normal = normal; }
-        public Vector3 point { get; }
-        public Vector3 normal { get; }
-    }
-
     public class Collision
     {
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
-        public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
     }
 
@@ -224,7 +185,6 @@ namespace UnityEngine
         {
             public Collider own, other;
             public Rigidbody body, otherBody;
-            public Vector3 point, normal, velocity;
         }
 
         static void Simulate(float dt)
@@ -280,9 +240,7 @@ namespace UnityEngine
                             {
                                 started.Add(new Contact
                                 {
-                                    own = oc, other = other.collider, body = body, otherBody = other.body,
-                                    point = mine.center - n * mine.Project(n), normal = n,
-                                    velocity = body.velocity - (other.body != null ? other.body.velocity : Vector3.zero)
+                                    own = oc, other = other.collider, body = body, otherBody = other.body
                                 });
                             }
                         }
@@ -296,13 +254,11 @@ namespace UnityEngine
             {
                 var toBody = new Collision
                 {
-                    collider = c.other, rigidbody = c.otherBody, relativeVelocity = c.velocity,
-                    contacts = new[] { new ContactPoint(c.point, c.normal) }
+                    collider = c.other, rigidbody = c.otherBody
                 };
                 var toOther = new Collision
                 {
-                    collider = c.own, rigidbody = c.body, relativeVelocity = c.velocity,
-                    contacts = new[] { new ContactPoint(c.point, -c.normal) }
+                    collider = c.own, rigidbody = c.body
                 };
                 if (c.body != null) c.body.gameObject.SendMessage("OnCollisionEnter", toBody, SendMessageOptions.DontRequireReceiver);
                 GameObject otherObject = c.otherBody != null ? c.otherBody.gameObject : c.other != null ? c.other.gameObject : null;

@@ -66,8 +66,5 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) { lock (_lock) { Load(); return _values.ContainsKey(key); } }
-        public static void DeleteKey(string key) { lock (_lock) { Load(); if (_values.Remove(key)) Write(); } }
-        public static void DeleteAll() { lock (_lock) { Load(); _values.Clear(); Write(); } }
-        public static void Save() { lock (_lock) { Load(); Write(); } }
     }
 }

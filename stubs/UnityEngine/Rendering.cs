@@ -12,9 +12,6 @@ namespace UnityEngine
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 center { get; set; }
         public Vector3 size { get; set; }
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 
     public class Shader : Object
@@ -28,7 +25,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture2D : Texture
     {
@@ -103,15 +100,7 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public int depth { get; }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-    }
-
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Material : Object
@@ -147,9 +136,7 @@ namespace UnityEngine
     {
         Material current;
 
-        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get => current; set => current = value; }
-        public Material[] sharedMaterials { get => new[] { current }; set => current = value != null && value.Length > 0 ? value[0] : null; }
 
         // As in the engine, reading material gives this renderer its own copy of the shared one.
         public Material material
@@ -162,8 +149,6 @@ namespace UnityEngine
             }
             set => current = value;
         }
-
-        public Material[] materials { get => new[] { material }; set => sharedMaterials = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -181,8 +166,6 @@ namespace UnityEngine
         }
 
         public float fieldOfView { get; set; } = 60f;
-        public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; } = Color.black;
         public RenderTexture targetTexture { get; set; }
         public void Render() { }
     }

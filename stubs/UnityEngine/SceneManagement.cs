@@ -10,9 +10,7 @@ namespace UnityEngine.SceneManagement
     internal sealed class SceneData
     {
         public string name;
-        public int buildIndex;
         public bool loaded;
-        public int handle;
     }
 
     public struct Scene
@@ -21,10 +19,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { d = data; }
 
         public string name => d?.name;
-        public int buildIndex => d?.buildIndex ?? -1;
-        public bool isLoaded => d != null && d.loaded;
-        public int handle => d?.handle ?? 0;
-        public bool IsValid() => d != null;
         public GameObject[] GetRootGameObjects()
         {
             var list = new List<GameObject>();
@@ -49,11 +43,10 @@ namespace UnityEngine.SceneManagement
         static readonly List<SceneData> s_loaded = new List<SceneData>();
         static readonly List<Op> s_ops = new List<Op>();
         static SceneData s_active, s_building, s_ddol;
-        static int s_nextHandle;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-        internal static SceneData DontDestroyScene => s_ddol ??= new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true, handle = ++s_nextHandle };
+        internal static SceneData DontDestroyScene => s_ddol ??= new SceneData { name = "DontDestroyOnLoad", loaded = true };
 
         internal static void Register(string name, Action build)
         {
@@ -68,7 +61,7 @@ namespace UnityEngine.SceneManagement
             if (s_building != null) return s_building;
             if (s_active == null)
             {
-                s_active = new SceneData { name = "", buildIndex = -1, loaded = true, handle = ++s_nextHandle };
+                s_active = new SceneData { name = "", loaded = true };
                 s_loaded.Add(s_active);
             }
             return s_active;
@@ -98,11 +91,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode, true);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= s_builders.Count) { Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded."); return; }
-            Queue(s_builders[sceneBuildIndex].Key, mode, true);
-        }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode, false);
 
         static AsyncOperation Queue(string name, LoadSceneMode mode, bool sync)
@@ -168,7 +156,7 @@ namespace UnityEngine.SceneManagement
             int index = s_builders.FindIndex(kv => kv.Key == name);
             if (mode == LoadSceneMode.Single)
                 foreach (SceneData s in s_loaded.ToArray()) Unload(s);
-            var data = new SceneData { name = name, buildIndex = index, handle = ++s_nextHandle };
+            var data = new SceneData { name = name };
             s_loaded.Add(data);
             if (mode == LoadSceneMode.Single || s_active == null) s_active = data;
             SceneData prev = s_building;

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static float deltaTime => Engine.s_inFixed ? fixedDeltaTime : (float)s_delta;
         public static float unscaledDeltaTime => (float)s_unscaledDelta;
         public static float time => (float)s_time;
-        public static float unscaledTime => (float)s_unscaledTime;
         // Keeps counting while the application sleeps in the background (Engine.Sleep).
         public static float realtimeSinceStartup => (float)(s_unscaledTime + s_slept);
         public static int frameCount => s_frameCount;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -97,10 +97,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = m_lr * Vector3.Scale(m_ls, p) + m_lp;
@@ -112,7 +108,6 @@ namespace UnityEngine
             v = Quaternion.Inverse(m_lr) * v;
             return new Vector3(Div(v.x, m_ls.x), Div(v.y, m_ls.y), Div(v.z, m_ls.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -124,25 +119,12 @@ namespace UnityEngine
             if (relativeTo == Space.Self) m_lr = m_lr * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-            => position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition)
-        {
-            Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
-        }
     }
 
     public sealed class RectTransform : Transform
     {
         internal RectTransform() { }
 
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(m_lp.x, m_lp.y);
-            set => m_lp = new Vector3(value.x, value.y, m_lp.z);
-        }
         public Vector3 anchoredPosition3D { get => m_lp; set => m_lp = value; }
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 

@@ -31,7 +31,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isDone => task.IsCompleted;
 
         // A coroutine waits while this is true. Each check waits up to 50 ms of real time for the
         // answer, so a fast simulated frame loop sees a loopback answer within a frame or two instead
