@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (animation): lets the game's code run here; not the real Unity engine.
-// Nothing is animated: Animator remembers the state that was played, set or triggered.
+// Nothing is animated: Animator remembers the state that was played, set or triggered, and calls
+// the state machine behaviours of that state.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,10 +36,27 @@ namespace UnityEngine
     {
         string state;
         float stateStart;
+        // The controller's state machine behaviours and their states, as the controller asset holds them.
+        List<string> behaviourStates = new List<string>();
+        List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 
         public float speed { get; set; } = 1f;
 
-        void Enter(string name) { state = name; stateStart = Time.time; }
+        public void AddBehaviour(string stateName, StateMachineBehaviour behaviour) { behaviourStates.Add(stateName); behaviours.Add(behaviour); }
+
+        void Enter(string name)
+        {
+            ForState(b => b.OnStateExit(this, GetCurrentAnimatorStateInfo(0), 0));
+            state = name; stateStart = Time.time;
+            ForState(b => b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0));
+        }
+
+        void Update() { ForState(b => { b.OnStateUpdate(this, GetCurrentAnimatorStateInfo(0), 0); b.OnStateMove(this, GetCurrentAnimatorStateInfo(0), 0); }); }
+
+        void ForState(System.Action<StateMachineBehaviour> call)
+        {
+            for (int i = 0; i < behaviours.Count; i++) if (behaviourStates[i] == state) call(behaviours[i]);
+        }
 
         // A trigger or a bool set to true is taken as entering the state of that name.
         public void SetTrigger(string name) { Enter(name); }
