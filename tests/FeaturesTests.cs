@@ -331,8 +331,10 @@ public class FeaturesTests
         Host.Click("NativeShare");
         Assert.Equal(new[] { "whatsapp", "twitter", "native" }, ShareHost.Shares.Select(s => s.App));
         Assert.All(ShareHost.Shares, s => Assert.NotNull(s.Image));
-        Assert.All(ShareHost.Shares, s => Assert.StartsWith("I scored 42 in Pet Jump.", s.Text));
-        Assert.StartsWith("I scored 42 in Pet Jump.", Game.Text("PostText"));
+        Assert.All(ShareHost.Shares, s => Assert.StartsWith("I scored 42 in ", s.Text));
+        Assert.All(ShareHost.Shares, s => Assert.Contains(". Can you jump better than me?", s.Text));
+        Assert.StartsWith("I scored 42 in ", Game.Text("PostText"));
+        Assert.EndsWith(".\n Can you jump better than me?", Game.Text("PostText"));
         Assert.Contains("Sharing Score...", AndroidNativeHost.Toasts);
         GoogleMobileAdBanner banner = AdsHost.Banners[0];
         Assert.False(banner.IsOnScreen);

@@ -12,7 +12,7 @@ using Xunit;
 
 public static class Game
 {
-    public static readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "petjump-tests", "PlayerPrefs.json");
+    public static readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "pet-tower-tests", "PlayerPrefs.json");
 
     // Clears the engine, the stand-ins and the saved prefs; `prefs` may then preset saved data.
     public static void Reset(Action prefs = null)

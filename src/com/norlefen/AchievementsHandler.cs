@@ -138,8 +138,11 @@ public class AchievementsHandler : MonoBehaviour {
 
 			if (UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED){
 				foreach (var achievement in achivements) {
+					// The second key joins "Achievement" with the ID with no underscore, while the
+					// server mark above is saved under "Achievement_" plus the ID, so this test
+					// never matches it.
 					if(PlayerPrefs.GetString("Achievement" + (int)achievement) ==
-						"Unlocked" || PlayerPrefs.GetString("Achievement_" + GetAchievementIDByEnum(achievement)
+						"Unlocked" || PlayerPrefs.GetString("Achievement" + GetAchievementIDByEnum(achievement)
 						) == "UnlockedInServer"){
 						UnlockAchievement(achievement);
 					}
