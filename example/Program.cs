@@ -69,12 +69,16 @@ public static class Host
                 case "pause": Engine.SendApplicationFocus(false); Engine.SendApplicationPause(true); paused = true; break;
                 case "resume": paused = false; Engine.SendApplicationPause(false); Engine.SendApplicationFocus(true); Engine.Frame(); break;
                 case "account": Account(w[1], rest.Substring(w[1].Length).Trim()); break;
-                case "add": new GameObject(rest).AddComponent(FindType(rest)); Engine.Frame(); break;
+                case "add": Add(w[1], rest.Substring(w[1].Length).Trim()); break;
+                case "set": Set(w[1], rest.Substring(w[1].Length).Trim()); break;
                 case "call": Call(w[1], w.Skip(2).ToArray()); Engine.RunFrames(2); break;
+                case "show": ShowObject(rest); break;
                 case "screen": Screen(); break;
                 case "quit": Engine.Quit(); return false;
                 default: Console.WriteLine("unknown command: " + w[0]); break;
             }
+            // The game quit itself (the quit dialog's yes): the start ends as `quit` does.
+            if (Application.QuitCalled) { Engine.Quit(); return false; }
         }
         catch (Exception e) when (!(e is OutOfMemoryException))
         {
@@ -144,6 +148,43 @@ public static class Host
         Console.WriteLine(service + " account: " + (none ? "none" : name));
     }
 
+    // Adds TYPE on a new GameObject, under PARENT when given; runs no frame, so `set` can give the
+    // fields before Start. Null public delegate fields get a callback that prints what they receive.
+    static void Add(string typeName, string parent)
+    {
+        GameObject go = new GameObject(typeName);
+        if (parent.Length > 0) go.transform.SetParent(GameObject.Find(parent)?.transform ?? throw new ArgumentException("no " + parent + " on screen"), false);
+        Component c = go.AddComponent(FindType(typeName));
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            if (typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(c) == null) f.SetValue(c, Callback(f.FieldType, f.Name));
+    }
+
+    // Sets TYPE.FIELD on the first such component, as the inspector would.
+    static void Set(string target, string value)
+    {
+        int dot = target.LastIndexOf('.');
+        object self = Instance(FindType(target.Substring(0, dot)));
+        FieldInfo f = Scenes.Field(self, target.Substring(dot + 1));
+        f.SetValue(self, Parse(f.FieldType, value));
+    }
+
+    // The first such component in the scene, else the type's Instance.
+    static object Instance(Type type)
+    {
+        object self = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
+            ?? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null);
+        if (self == null) throw new ArgumentException("no " + type.Name + " in the scene; add it first");
+        return self;
+    }
+
+    // A GameObject's state: found among the active objects and their children.
+    static void ShowObject(string name)
+    {
+        Transform t = GameObject.Find(name)?.transform ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(x => x.Find(name)).FirstOrDefault(x => x != null);
+        if (t == null) { Console.WriteLine("no " + name); return; }
+        Console.WriteLine(name + ": " + (t.gameObject.activeInHierarchy ? "active" : "inactive") + ", position " + t.position + ", rotation " + t.eulerAngles + ", scale " + t.localScale);
+    }
+
     public static Type FindType(string name)
     {
         Type t = typeof(GameManager).Assembly.GetTypes().FirstOrDefault(x => x.FullName == name || x.Name == name);
@@ -152,31 +193,32 @@ public static class Host
     }
 
     // Calls TYPE.METHOD with the arguments parsed by the parameter types; an Action parameter gets a
-    // callback that prints what it receives.
+    // callback that prints what it receives. Words beyond the parameters join the first string one.
     public static object Call(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         Type type = FindType(target.Substring(0, dot));
+        Func<ParameterInfo, bool> takesWord = p => !typeof(Delegate).IsAssignableFrom(p.ParameterType);
         MethodInfo m = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .Where(x => x.Name == target.Substring(dot + 1))
-            .OrderBy(x => Math.Abs(x.GetParameters().Count(p => !typeof(Delegate).IsAssignableFrom(p.ParameterType)) - args.Length)).First();
+            .OrderBy(x => Math.Abs(x.GetParameters().Count(takesWord) - args.Length)).First();
         if (m.IsGenericMethodDefinition) m = m.MakeGenericMethod(typeof(string));
-        object self = null;
-        if (!m.IsStatic)
-        {
-            self = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(type.IsInstanceOfType)
-                ?? type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null);
-            if (self == null) throw new ArgumentException("no " + type.Name + " in the scene; add it first");
-        }
+        object self = m.IsStatic ? null : Instance(type);
         var values = new List<object>();
-        int next = 0;
+        int next = 0, spare = Math.Max(0, args.Length - m.GetParameters().Count(takesWord));
         foreach (ParameterInfo p in m.GetParameters())
         {
             Type pt = p.ParameterType;
             if (typeof(Delegate).IsAssignableFrom(pt)) values.Add(Callback(pt, p.Name));
             else if (pt == typeof(IEnumerator)) values.Add(Coroutine(p.Name));
             else if (pt != typeof(string) && typeof(IEnumerable).IsAssignableFrom(pt)) { values.Add(new List<string>(args.Skip(next))); next = args.Length; }
-            else if (next < args.Length) values.Add(Parse(pt, args[next++]));
+            else if (next < args.Length)
+            {
+                int words = pt == typeof(string) ? 1 + spare : 1;
+                if (pt == typeof(string)) spare = 0;
+                values.Add(Parse(pt, string.Join(" ", args.Skip(next).Take(words))));
+                next += words;
+            }
             else values.Add(p.HasDefaultValue ? p.DefaultValue : null);
         }
         object result = m.Invoke(self, values.ToArray());
@@ -188,6 +230,7 @@ public static class Host
     static object Parse(Type t, string s)
     {
         if (t.IsEnum) return Enum.Parse(t, s, true);
+        if (t == typeof(Vector3)) { float[] v = s.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
         return Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);
     }
 

@@ -369,7 +369,7 @@ public class FeaturesTests
         Assert.False(Application.QuitCalled);
         Assert.True(Game.Panel("MainPanel").activeSelf);
         Host.Do("key escape");
-        Host.Do("answer yes");
+        Assert.False(Host.Do("answer yes")); // the start ends
         Assert.True(Application.QuitCalled);
     }
 

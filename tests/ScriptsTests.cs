@@ -268,6 +268,7 @@ public class ScriptsTests
         Assert.Contains("label: Logged FB.AppEvent", GUI.Drawn);
 
         Host.Do("add Facebook.Unity.Example.AppLinks");
+        Engine.Frame();
         Assert.Contains("button: Fetch Deferred App Link", GUI.Drawn);
         Host.Do("gui Get App Link");
         Engine.RunFrames(2);

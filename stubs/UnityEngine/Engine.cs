@@ -268,19 +268,22 @@ namespace UnityEngine
         }
 
         // Recomputes activeInHierarchy below g after SetActive/SetParent, calling OnEnable/OnDisable.
+        // The whole tree is marked active before its Awake/OnEnable run, so a parent's Awake finds
+        // its active children.
         internal static void RefreshActive(GameObject g)
         {
-            if (g.m_destroyed) return;
+            if (MarkActive(g) && g.m_activeH) ActivateTree(g);
+        }
+
+        static bool MarkActive(GameObject g)
+        {
+            if (g.m_destroyed) return false;
             Transform p = g.m_transform.m_parent;
             bool now = g.m_activeSelf && ((object)p == null || p.m_go.m_activeH);
-            if (now == g.m_activeH) return;
+            if (now == g.m_activeH) return false;
             g.m_activeH = now;
             s_version++;
-            if (now)
-            {
-                if (s_suppress == 0) EnsureLifecycle(g);
-            }
-            else
+            if (!now)
             {
                 foreach (Component c in g.m_components.ToArray())
                 {
@@ -288,7 +291,8 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb) mb.StopAllCoroutines();
                 }
             }
-            foreach (Transform c in g.m_transform.m_children.ToArray()) RefreshActive(c.m_go);
+            foreach (Transform c in g.m_transform.m_children.ToArray()) MarkActive(c.m_go);
+            return true;
         }
 
         internal static void ActivateTree(GameObject g)
