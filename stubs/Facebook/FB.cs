@@ -87,7 +87,7 @@ namespace Facebook.Unity
     // The host side: the account that a sign-in gets, and what the game sent.
     public sealed class FacebookAccount
     {
-        public string Id, Name, Email, FirstName, LastName, Gender, PictureUrl;
+        public string Id, Name, Email, FirstName, LastName;
     }
 
     public sealed class FacebookPost
@@ -335,7 +335,7 @@ namespace Facebook.Unity
                     case "first_name": value = user.FirstName; break;
                     case "last_name": value = user.LastName; break;
                     case "email": value = user.Email; break;
-                    case "gender": value = user.Gender; break;
+                    case "gender": value = null; break;
                     case "picture": value = new Dictionary<string, object> { { "data", Picture(args) } }; break;
                     default: return Failed("API GET me", "(#100) Tried accessing nonexisting field (" + f + ")");
                 }
@@ -354,8 +354,8 @@ namespace Facebook.Unity
             return new Dictionary<string, object>
             {
                 { "height", height }, { "width", width },
-                { "is_silhouette", user.PictureUrl == null },
-                { "url", user.PictureUrl ?? "https://graph.facebook.com/" + user.Id + "/picture" }
+                { "is_silhouette", true },
+                { "url", "https://graph.facebook.com/" + user.Id + "/picture" }
             };
         }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LeanTweenType { linear, easeOutBack, easeOutElastic, easeShake, once, pingPong }
+public enum LeanTweenType { linear, easeOutBack, easeOutElastic, easeShake, once }
 
 public class LTDescr
 {
@@ -31,7 +31,7 @@ public class LTDescr
     public LTDescr setEase(LeanTweenType easeType) { ease = easeType; curve = null; return this; }
     public LTDescr setEase(AnimationCurve easeCurve) { if (easeCurve != null) curve = easeCurve; return this; }
     public LTDescr setLoopPingPong() { pingPong = true; return this; }
-    public LTDescr setLoopType(LeanTweenType loopType) { pingPong = loopType == LeanTweenType.pingPong; return this; }
+    public LTDescr setLoopType(LeanTweenType loopType) { pingPong = false; return this; }
     public LTDescr setDelay(float delay) { this.delay = delay; return this; }
     public LTDescr setMoveLocal() { local = true; return this; }
     public LTDescr setRotateLocal() { local = true; return this; }

@@ -59,7 +59,7 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
             return;
         }
         GooglePlayManager manager = GooglePlayManager.Instance;
-        manager.player = new GooglePlayerTemplate { playerId = account.Id, name = account.Name, icon = account.Icon };
+        manager.player = new GooglePlayerTemplate { playerId = account.Id, name = account.Name };
         manager.currentAccount = account.Email;
         manager.deviceGoogleAccountList = new List<string> { account.Email };
         State = GPConnectionState.STATE_CONNECTED;
@@ -96,7 +96,6 @@ public class GooglePlayAccount
     public string Name;
     public string Id;
     public string Email;
-    public Texture2D Icon;
 }
 
 public static class GooglePlayHost

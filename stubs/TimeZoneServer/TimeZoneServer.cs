@@ -11,7 +11,7 @@ namespace TimeZoneServer
 {
     // GET /api/ip answers {"meta":{...},"data":{"datetime":{...}}} for the machine's local time zone
     // (the real API takes the zone from the caller's address, which is this machine here); any other
-    // path answers a plain 200 "OK". Port: Start's argument, else TIMEZONE_SERVER_PORT, else a free one.
+    // path answers a plain 200 "OK". Port: TIMEZONE_SERVER_PORT, else a free one.
     public sealed class TimeZoneServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
@@ -26,9 +26,9 @@ namespace TimeZoneServer
             Task.Run(Serve);
         }
 
-        public static TimeZoneServer Start(int port = 0)
+        public static TimeZoneServer Start()
         {
-            if (port == 0 && !int.TryParse(Environment.GetEnvironmentVariable("TIMEZONE_SERVER_PORT"), out port))
+            if (!int.TryParse(Environment.GetEnvironmentVariable("TIMEZONE_SERVER_PORT"), out int port))
                 port = 0;
             if (port == 0)
             {

@@ -40,8 +40,6 @@ namespace UnityEngine
         List<string> behaviourStates = new List<string>();
         List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
 
-        public float speed { get; set; } = 1f;
-
         public void AddBehaviour(string stateName, StateMachineBehaviour behaviour) { behaviourStates.Add(stateName); behaviours.Add(behaviour); }
 
         void Enter(string name)
@@ -64,9 +62,9 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { Enter(stateName); }
         public bool IsInTransition(int layerIndex) => false;
 
-        // normalizedTime counts seconds in the state (scaled by speed) over a length of 1 s.
+        // normalizedTime counts seconds in the state over a length of 1 s.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo { normalizedTime = state == null ? 0f : (Time.time - stateStart) * speed };
+            new AnimatorStateInfo { normalizedTime = state == null ? 0f : Time.time - stateStart };
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject

@@ -6,31 +6,21 @@ namespace UnityEngine
     [Serializable]
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
+        public float time, value;
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
-    // Cubic Hermite curve through keys sorted by time; outside the keys it holds the end values.
+    // Cubic Hermite curve (flat tangents) through keys sorted by time; outside the keys it holds the end values.
     [Serializable]
     public class AnimationCurve
     {
         Keyframe[] _keys;
 
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get => (Keyframe[])_keys.Clone();
-            set
-            {
-                _keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
-            }
+            _keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
         }
 
         public float Evaluate(float time)
@@ -44,10 +34,8 @@ namespace UnityEngine
             Keyframe k0 = _keys[i], k1 = _keys[i + 1];
             float dt = k1.time - k0.time;
             if (dt <= 0f) return k1.value;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
             float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-            return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * k0.outTangent * dt
-                 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
+            return (2f * s3 - 3f * s2 + 1f) * k0.value + (-2f * s3 + 3f * s2) * k1.value;
         }
     }
 }

@@ -49,13 +49,13 @@ namespace UnityEngine
         internal List<Coroutine> m_coroutines;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var mi = Engine.FindMethod(GetType(), methodName, value);
+            var mi = Engine.FindMethod(GetType(), methodName, null);
             IEnumerator routine = null;
             if (mi != null && typeof(IEnumerator).IsAssignableFrom(mi.ReturnType))
             {
-                try { routine = (IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 1 ? new[] { value } : null); }
+                try { routine = (IEnumerator)mi.Invoke(this, mi.GetParameters().Length == 1 ? new object[] { null } : null); }
                 catch (Exception e) { Debug.LogException(e.InnerException ?? e); return null; }
             }
             if (routine == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }

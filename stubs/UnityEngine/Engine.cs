@@ -518,7 +518,6 @@ namespace UnityEngine
             if (co.m_done) return;
             co.m_done = true;
             co.m_owner.m_coroutines?.Remove(co);
-            if (co.m_nested != null) StopCoroutine(co.m_nested);
         }
 
         // Runs the routine up to its next yield and records what it waits for.
@@ -535,7 +534,7 @@ namespace UnityEngine
                 catch (Exception e) { Debug.LogException(e); StopCoroutine(co); return; }
                 co.m_wait = cur;
                 co.m_frame = Time.s_frameCount;
-                co.m_child = null; co.m_nested = null;
+                co.m_child = null;
                 switch (cur)
                 {
                     case WaitForSeconds w: co.m_kind = Coroutine.Kind.Seconds; co.m_until = Time.s_time + w.m_seconds; return;
@@ -543,15 +542,7 @@ namespace UnityEngine
                     case Coroutine c:
                         if (c.m_done) continue;
                         co.m_kind = Coroutine.Kind.Child; co.m_child = c; return;
-                    case AsyncOperation _: co.m_kind = Coroutine.Kind.Async; return;
                     case CustomYieldInstruction _: co.m_kind = Coroutine.Kind.Custom; return;
-                    case IEnumerator e:
-                        var nested = new Coroutine { m_owner = co.m_owner, m_routine = e, m_method = co.m_method };
-                        co.m_owner.m_coroutines.Add(nested);
-                        s_coroutines.Add(nested);
-                        Advance(nested);
-                        if (nested.m_done || co.m_done) continue;
-                        co.m_kind = Coroutine.Kind.Child; co.m_child = nested; co.m_nested = nested; return;
                     default: co.m_kind = Coroutine.Kind.Frame; return;
                 }
             }
@@ -565,7 +556,6 @@ namespace UnityEngine
                 case Coroutine.Kind.Frame: return later;
                 case Coroutine.Kind.Seconds: return later && Time.s_time + Eps >= co.m_until;
                 case Coroutine.Kind.Child: return co.m_child.m_done;
-                case Coroutine.Kind.Async: return ((AsyncOperation)co.m_wait).isDone;
                 case Coroutine.Kind.Custom: return later && !((CustomYieldInstruction)co.m_wait).keepWaiting;
                 default: return false;
             }
@@ -588,7 +578,7 @@ namespace UnityEngine
                 if (go) Advance(co);
             }
             if (endOfFrame) return;
-            // A parent whose nested routine finished in this pass goes on in the same frame.
+            // A parent whose child routine finished in this pass goes on in the same frame.
             foreach (Coroutine co in s_coroutines.ToArray())
                 if (!co.m_done && co.m_kind == Coroutine.Kind.Child && co.m_child.m_done && co.m_frame < Time.s_frameCount) Advance(co);
         }

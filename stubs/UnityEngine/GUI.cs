@@ -21,13 +21,11 @@ namespace UnityEngine
             if (other == null) return;
             fontSize = other.fontSize;
             alignment = other.alignment;
-            wordWrap = other.wordWrap;
             normal = new GUIStyleState { textColor = other.normal.textColor };
         }
 
         public int fontSize { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool wordWrap { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
     }
 

@@ -104,24 +104,10 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => Engine.SendMessage(this, methodName, value, options);
 
-        // Active objects only; "a/b" matches an object b whose parent is named a ("/a/b": a is a root).
+        // Active objects only.
         public static GameObject Find(string name)
         {
-            string[] parts = name.Split('/');
-            bool rooted = name.StartsWith("/");
-            foreach (GameObject g in Engine.LiveObjects())
-            {
-                if (!g.m_activeH || g.m_name != parts[parts.Length - 1]) continue;
-                Transform t = g.m_transform;
-                bool ok = true;
-                for (int i = parts.Length - 2; i >= 0 && ok; i--)
-                {
-                    if (parts[i].Length == 0) { ok = i == 0 && t.m_parent == null; break; }
-                    t = t.m_parent;
-                    ok = t != null && t.m_go.m_name == parts[i];
-                }
-                if (ok && (!rooted || t.m_parent == null)) return g;
-            }
+            foreach (GameObject g in Engine.LiveObjects()) if (g.m_activeH && g.m_name == name) return g;
             return null;
         }
 

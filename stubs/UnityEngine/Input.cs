@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public enum KeyCode
     {
@@ -22,7 +22,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        // "Mouse X"/"Mouse Y" are the frame's touch delta in pixels times this factor.
+        // "Mouse X" is the frame's horizontal touch delta in pixels times this factor.
         public const float MouseAxisPerPixel = 0.1f;
 
         static bool hasTouch, mouseDown, mouseUp;
@@ -38,7 +38,7 @@ namespace UnityEngine
             hasTouch = true;
             lastPosition = position;
             if (phase == TouchPhase.Began) mouseDown = true;
-            if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) mouseUp = true;
+            if (phase == TouchPhase.Ended) mouseUp = true;
         }
 
         public static void HostKey(KeyCode key) { keysDown.Add(key); }
@@ -53,7 +53,7 @@ namespace UnityEngine
         {
             if (hasTouch)
             {
-                if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) hasTouch = false;
+                if (touch.phase == TouchPhase.Ended) hasTouch = false;
                 else touch = new Touch { phase = TouchPhase.Stationary, position = touch.position, deltaPosition = Vector2.zero };
             }
             mouseDown = mouseUp = false;
@@ -72,13 +72,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
         public static bool GetMouseButton(int button) =>
-            button == 0 && hasTouch && touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled;
+            button == 0 && hasTouch && touch.phase != TouchPhase.Ended;
 
         public static float GetAxis(string axisName)
         {
             if (!hasTouch) return 0f;
             if (axisName == "Mouse X") return touch.deltaPosition.x * MouseAxisPerPixel;
-            if (axisName == "Mouse Y") return touch.deltaPosition.y * MouseAxisPerPixel;
             return 0f;
         }
 

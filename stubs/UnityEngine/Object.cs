@@ -59,9 +59,9 @@ namespace UnityEngine
             return result;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, false, default, default);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, true, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, default, default);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, default, default);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
@@ -81,7 +81,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool setPose, Vector3 pos, Quaternion rot)
+        internal static Object Clone(Object original, Transform parent, bool setPose, Vector3 pos, Quaternion rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.m_go;
@@ -104,10 +104,7 @@ namespace UnityEngine
                 root.m_name = src.m_name + "(Clone)";
                 Transform t = root.m_transform, st = src.m_transform;
                 if (parent != null)
-                {
                     t.SetParent(parent, false);
-                    if (worldStays) { t.position = st.position; t.rotation = st.rotation; }
-                }
                 else if (st.m_parent != null)
                 {
                     t.position = st.position; t.rotation = st.rotation; t.m_ls = st.LossyScale();

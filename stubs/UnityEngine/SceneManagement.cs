@@ -32,7 +32,6 @@ namespace UnityEngine.SceneManagement
     {
         sealed class Op
         {
-            public AsyncOperation op;
             public string name;
             public LoadSceneMode mode;
             public bool sync, unload;
@@ -100,9 +99,8 @@ namespace UnityEngine.SceneManagement
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return null;
             }
-            var op = new Op { op = new AsyncOperation(), name = name, mode = mode, sync = sync };
-            s_ops.Add(op);
-            return op.op;
+            s_ops.Add(new Op { name = name, mode = mode, sync = sync });
+            return new AsyncOperation();
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
@@ -114,30 +112,23 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (scene.d == null || !scene.d.loaded) { Debug.LogError("Scene to unload is invalid"); return null; }
-            var op = new Op { op = new AsyncOperation(), unload = true, target = scene.d };
-            s_ops.Add(op);
-            return op.op;
+            s_ops.Add(new Op { unload = true, target = scene.d });
+            return new AsyncOperation();
         }
 
-        // Called by the engine at the start of each frame: unloads finish, a load moves one step.
+        // Called by the engine at the start of each frame: unloads finish, the loads are built (an async one ends the frame's loads).
         internal static void ProcessPending()
         {
             foreach (Op u in s_ops.FindAll(o => o.unload))
             {
                 s_ops.Remove(u);
                 Unload(u.target);
-                u.op.progress = 1f;
-                u.op.isDone = true;
             }
             while (s_ops.Count > 0)
             {
                 Op o = s_ops[0];
-                if (!o.sync && o.op.progress < 0.9f) { o.op.progress = Math.Min(0.9f, o.op.progress + 0.3f); return; }
-                if (!o.sync && !o.op.allowSceneActivation) return;
                 s_ops.RemoveAt(0);
                 Build(o.name, o.mode);
-                o.op.progress = 1f;
-                o.op.isDone = true;
                 if (!o.sync) return;
             }
         }

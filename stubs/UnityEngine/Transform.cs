@@ -26,18 +26,11 @@ namespace UnityEngine
         }
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
-        // Direct children by name; "a/b" walks down through a child named a.
+        // Direct children by name.
         public Transform Find(string n)
         {
-            Transform cur = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in cur.m_children) if (c.m_go.m_name == part) { next = c; break; }
-                if (next == null) return null;
-                cur = next;
-            }
-            return cur;
+            foreach (Transform c in m_children) if (c.m_go.m_name == n) return c;
+            return null;
         }
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -78,7 +71,7 @@ namespace UnityEngine
             m_children.Clear();
             m_parent = null;
         }
-        internal virtual void CopyTo(Transform t) { t.m_lp = m_lp; t.m_lr = m_lr; t.m_ls = m_ls; }
+        internal void CopyTo(Transform t) { t.m_lp = m_lp; t.m_lr = m_lr; t.m_ls = m_ls; }
 
         public Vector3 localPosition { get => m_lp; set => m_lp = value; }
         public Quaternion localRotation { get => m_lr; set => m_lr = value; }
@@ -109,16 +102,8 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_ls.x), Div(v.y, m_ls.y), Div(v.z, m_ls.z));
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_lr = m_lr * q; else rotation = q * rotation;
-        }
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) m_lr = m_lr * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) { m_lr = m_lr * Quaternion.Euler(eulers); }
+        public void Rotate(Vector3 axis, float angle) { m_lr = m_lr * Quaternion.AngleAxis(angle, axis); }
     }
 
     public sealed class RectTransform : Transform
@@ -126,13 +111,6 @@ namespace UnityEngine
         internal RectTransform() { }
 
         public Vector3 anchoredPosition3D { get => m_lp; set => m_lp = value; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-
-        internal override void CopyTo(Transform t)
-        {
-            base.CopyTo(t);
-            if (t is RectTransform r) r.sizeDelta = sizeDelta;
-        }
     }
 
     public class UnityException : Exception

@@ -32,7 +32,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Kind { Frame, Seconds, EndOfFrame, Child, Async, Custom }
+        internal enum Kind { Frame, Seconds, EndOfFrame, Child, Custom }
         internal MonoBehaviour m_owner;
         internal IEnumerator m_routine;
         internal string m_method;
@@ -41,14 +41,9 @@ namespace UnityEngine
         internal object m_wait;
         internal int m_frame;
         internal double m_until;
-        internal Coroutine m_child, m_nested;
+        internal Coroutine m_child;
         internal Coroutine() { }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 }
