@@ -121,7 +121,15 @@ public static class Host
 
     public static IEnumerable<Button> ActiveButtons()
     {
-        return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy);
+        return UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy && !Under(b.transform, g => !g.blocksRaycasts));
+    }
+
+    // True when a CanvasGroup on t or a parent of it hides or blocks as the test says.
+    static bool Under(Transform t, Func<CanvasGroup, bool> test)
+    {
+        for (; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() is CanvasGroup g && test(g)) return true;
+        return false;
     }
 
     public static void Click(string name)
@@ -291,10 +299,10 @@ public static class Host
         GameObject canvas = GameObject.Find("Canvas");
         if (canvas == null) { Console.WriteLine("loading… (splash)"); return; }
         var panels = new List<string>();
-        foreach (Transform t in canvas.transform) if (t.gameObject.activeSelf && t.childCount > 0) panels.Add(t.name);
+        foreach (Transform t in canvas.transform) if (t.gameObject.activeSelf && t.childCount > 0 && !Under(t, g => g.alpha == 0)) panels.Add(t.name);
         Console.WriteLine("panels: " + string.Join(", ", panels));
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-            if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " "));
+            if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text) && !Under(t.transform, g => g.alpha == 0)) Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " "));
         Console.WriteLine("buttons: " + string.Join(" ", ActiveButtons().Select(b => b.name)));
         GamePlayController gpc = GamePlayController.Instance;
         PlayerPrefsHandler prefs = GameManager.Instance.playerData;
