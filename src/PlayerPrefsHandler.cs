@@ -176,7 +176,7 @@ public class PlayerPrefsHandler : Singleton.GenericSingleton<PlayerPrefsHandler>
     {
         get
         {
-            return Get(LAST_REWARDED_DATE, new DateTime(2018, 1, 1).ToString());
+            return Get(LAST_REWARDED_DATE, new DateTime(2018, 1, 1).ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
         set
         {

@@ -1,6 +1,7 @@
 // Jobs 9–16 (daily rewards, settings, character selection, achievements, ads, analytics, share, quit)
 // and the rules they rest on.
 using System;
+using System.Globalization;
 using System.Linq;
 using com.norlefen;
 using SA.Analytics.Google;
@@ -23,7 +24,7 @@ public class FeaturesTests
     {
         return () =>
         {
-            PlayerPrefs.SetString("LastRewardedDate", DateTime.Now.AddDays(-daysAgo).ToString());
+            PlayerPrefs.SetString("LastRewardedDate", DateTime.Now.AddDays(-daysAgo).ToString(CultureInfo.InvariantCulture));
             PlayerPrefs.SetString("LastRewardClaimedDay", day);
         };
     }
@@ -58,7 +59,7 @@ public class FeaturesTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1, Game.Prefs.ReviveCount);
         Assert.Equal("Day1", Game.Prefs.LastRewardClaimedDay);
-        Assert.Equal(DateTime.Today, DateTime.Parse(Game.Prefs.LastRewardedDate).Date);
+        Assert.Equal(DateTime.Today, DateTime.Parse(Game.Prefs.LastRewardedDate, CultureInfo.InvariantCulture).Date);
         Assert.True(Game.Tutorial.activeSelf);
 
         // The same day, a new launch keeps the panel closed and the revives.
@@ -77,6 +78,7 @@ public class FeaturesTests
     [InlineData(2, "Day3", "Day1", 1)]
     [InlineData(1, "Day4", "Day5", 5)]
     [InlineData(1, "Day7", "Day8", 5)]
+    [InlineData(1, "Day10", "Day11", 5)]
     public void DailyRewardCountsConsecutiveDaysAndRestartsAfterAMissedDay(int daysAgo, string stored, string saved, int revives)
     {
         Game.Start(LastClaim(daysAgo, stored));
@@ -275,6 +277,9 @@ public class FeaturesTests
     {
         Game.Start(() => Application.internetReachability = NetworkReachability.NotReachable);
         Game.Claim();
+        // Awake, start and load each set the rewarded video's handlers; the manager listens once,
+        // so a failed load is retried once.
+        Assert.Single(UM_AdManager.OnRewardedAdLoadFail.GetInvocationList(), d => d.Target is AdsManager);
         Assert.False(UM_AdManager.IsInterstitialLoaded());
         Assert.Contains("banner " + AdsHost.Banners[0].id + " failed to load (no network)", AdsHost.Log);
         AdsManager.Instance.ShowInterstitialAd();

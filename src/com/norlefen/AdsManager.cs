@@ -80,16 +80,9 @@ namespace com.norlefen
             this.StartRewardedAd();
             this.LoadRewardedAd();
 
-            // CreateAdBanner may leave banner1 null, in which case no load or fail handlers are
-            // attached and only the timed refresh acts on the banner.
+            // CreateAdBanner attaches the load and fail handlers to each banner it makes; it may
+            // leave banner1 null, and then only the timed refresh acts on the banner.
             this.CreateAdBanner();
-
-            if (this.banner1 != null)
-            {
-                this.banner1.ShowOnLoad = true;
-                this.banner1.OnLoadedAction += this.OnBannerLoadedAction;
-                this.banner1.OnFailedLoadingAction += this.OnBannerFailedToLoadAction;
-            }
 
             // Refreshes the banner every 60 seconds of real time, with the first call at 60
             // seconds; InvokeRepeating keeps running while timeScale is 0.
@@ -160,6 +153,9 @@ namespace com.norlefen
             if (this.banner1 != null)
             {
                 this.bannerId = this.banner1.id;
+                this.banner1.ShowOnLoad = true;
+                this.banner1.OnLoadedAction += this.OnBannerLoadedAction;
+                this.banner1.OnFailedLoadingAction += this.OnBannerFailedToLoadAction;
             }
         }
         /// <summary>
@@ -221,8 +217,7 @@ namespace com.norlefen
         {
             Debug.Log("OnBannerFailedToLoaded_" + banner.id);
             banner.OnFailedLoadingAction -= this.OnBannerFailedToLoadAction;
-            // Only the failure handler is dropped; a new banner is made after 5 seconds and gets
-            // no load handlers, because those are attached in Start.
+            // A new banner with its own load and fail handlers is made after 5 seconds.
             this.Invoke("CreateAdBanner", 5.0f);
         }
         #endregion
@@ -322,8 +317,13 @@ namespace com.norlefen
         /// </summary>
         private void InitializeRewardedAdActions()
         {
-            // Unlike the interstitial actions, there is no reset here, so each call adds to the
-            // existing subscriptions.
+            // Each handler is removed before it is added, so repeated calls keep one subscription
+            // each; other listeners of these actions stay attached.
+            UM_AdManager.OnRewardedAdLoaded -= new System.Action(this.HandleOnRewardedAdLoaded);
+            UM_AdManager.OnRewardedAdLoadFail -= new System.Action<int>(this.HandleOnRewardedAdLoadFail);
+            UM_AdManager.OnRewardedAdOpened -= new System.Action(this.HandleOnRewardedAdOpened);
+            UM_AdManager.OnRewardedAdClosed -= new System.Action(this.HandleOnRewardedAdClosed);
+            UM_AdManager.OnRewardedAdWatched -= new System.Action<string, int>(this.HandleOnRewarded);
             UM_AdManager.OnRewardedAdLoaded += new System.Action(this.HandleOnRewardedAdLoaded);
             UM_AdManager.OnRewardedAdLoadFail += new System.Action<int>(this.HandleOnRewardedAdLoadFail);
             UM_AdManager.OnRewardedAdOpened += new System.Action(this.HandleOnRewardedAdOpened);
@@ -346,7 +346,7 @@ namespace com.norlefen
         /// </summary>
         private void HandleOnRewardedAdOpened()
         {
-            UM_AdManager.OnRewardedAdClosed -= new System.Action(this.HandleOnRewardedAdOpened);
+            UM_AdManager.OnRewardedAdOpened -= new System.Action(this.HandleOnRewardedAdOpened);
         }
 
         /// <summary>

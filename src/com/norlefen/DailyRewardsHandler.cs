@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 using SA.Analytics.Google;
 
@@ -112,9 +113,8 @@ namespace com.norlefen
             {
                 GameManager.playerData.LastRewardClaimedDay = "Day0";
             }
-            // Reads only the last character of e.g. "Day3", so day numbers above 9 would parse
-            // wrongly.
-            _currentDay = Convert.ToInt32(GameManager.playerData.LastRewardClaimedDay.Substring(GameManager.playerData.LastRewardClaimedDay.Length - 1));
+            // Reads the number after "Day", e.g. 3 from "Day3" and 10 from "Day10".
+            _currentDay = Convert.ToInt32(GameManager.playerData.LastRewardClaimedDay.Substring(3));
             // Revives equal the day being claimed, capped at 5, e.g. stored Day2 gives 3 revives.
             _revivesToAdd = _currentDay + 1;
             _revivesToAdd = Mathf.Clamp(_revivesToAdd, 0, 5);
@@ -174,7 +174,7 @@ namespace com.norlefen
             Manager.Client.SendEventHit("MainMenu", "ButtonClick", "DailyRewardClaimedDay_" + _nextDay, 1, false);
             // Saved as "Day" plus the next day number, which the substring parse above reads back.
             GameManager.playerData.LastRewardClaimedDay = "Day" + _nextDay;
-            GameManager.playerData.LastRewardedDate = _currentDateTime.ToString();
+            GameManager.playerData.LastRewardedDate = _currentDateTime.ToString(CultureInfo.InvariantCulture);
             isRewardClaimedForToday = true;
             GameManager.playerData.ReviveCount = _revivesToAdd;
             StartCoroutine(ShowReward(index));
@@ -213,9 +213,9 @@ namespace com.norlefen
         /// <param name="currentTime"> String representation of Date</param>
         private DateTime m_StringToDateTime(string currentTime)
         {
-            // Dates are saved with DateTime.ToString and parsed back with the same culture; a
-            // culture change between runs can make this throw.
-            return DateTime.Parse(currentTime);
+            // Dates are saved and parsed in the invariant culture, so a change of the device's
+            // culture between runs reads them the same.
+            return DateTime.Parse(currentTime, CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// Getting the date diffrence between given date and current date

@@ -93,6 +93,7 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
 	float mfvalue;                                  // value of animation
 	float mfCountDelay;                             // delay in count display, not in use
 	bool mbAnimationIsFinish = false;               // animation state
+	IEnumerator progressBarAnimation;               // the running progress bar animation, stopped by the next one
 	LevelManager levelManager;
 	GameManager gameManager;
 	int levelNumber;
@@ -337,13 +338,15 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
         UpdateLevelNumbers();
     }
     /// <summary>
-    /// Each call starts a new coroutine; resetting the flag first also revives an older one still
-    /// running, so several may drive the bar at once.
+    /// Each call stops the animation still running, if any, and starts a new coroutine, so one
+    /// drives the bar at a time.
     /// </summary>
     public void SetProgressBarValue(float progress)
     {
         mbAnimationIsFinish = false;        // flag used to control animation
-        StartCoroutine(ChangeProgressBarValue(progress));       // Start corotunie which control animating level progress bar.
+        if (progressBarAnimation != null) StopCoroutine(progressBarAnimation);
+        progressBarAnimation = ChangeProgressBarValue(progress);
+        StartCoroutine(progressBarAnimation);       // Start corotunie which control animating level progress bar.
         // Uses levelProgress, not the progress argument, e.g. levelProgress 0.423 shows "43%
         // Completed" because of the ceiling.
         _levelProgressPercentage.text = Mathf.Ceil(levelProgress * 100).ToString() + "% Completed";

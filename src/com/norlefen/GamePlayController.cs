@@ -486,7 +486,7 @@ namespace com.norlefen
             else
             {
 
-                _player.transform.GetChild(0).transform.
+                _playerObject.transform.GetChild(0).transform.
                 GetComponent<Character>().ResetAfterRevive(_distance + 1);
             }
 

@@ -88,6 +88,14 @@ namespace com.norlefen
 
         private void Awake()
         {
+            // A second manager, e.g. from a reloaded scene, removes itself, so one angle is
+            // broadcast each frame.
+            if (_instance != null && _instance != this)
+            {
+                Destroy(this);
+                return;
+            }
+            _instance = this;
             DontDestroyOnLoad(this.gameObject);
         }
 
@@ -272,7 +280,7 @@ namespace com.norlefen
                     startPosition = Input.GetTouch(0).position;
 
                 }
-                else if (Input.GetTouch(0).phase == TouchPhase.Ended && moveX > minSwipeDistX)
+                else if (Input.GetTouch(0).phase == TouchPhase.Ended && speedHistory.Exists(s => s != 0f))
                 {
                     maxRotateSpeed = 50f;
                     rotateSpeed = 50f;

@@ -292,12 +292,12 @@ namespace com.norlefen
             {
                 transform.SetParent(levelManager._platformBase.transform);
             }
-            // The break flag is cleared only when the animator has not been cached yet.
+            // The break flag is cleared on every reset, whether or not Start cached the animator.
             if (_animator == null)
             {
                 _animator = GetComponent<Animator>();
-                _animator.SetBool("Break", false);
             }
+            _animator.SetBool("Break", false);
             for (int i = 0; i < _platformPieces.Length; i++)
             {
                 if (_platformPieceRotateObj[i] != null)

@@ -93,8 +93,9 @@ public class ReviveHandler : GenericSingleton<ReviveHandler> {
 	/// Raises the enable event.
 	/// </summary>
 	private void OnEnable(){
-		// Subscribed on enable but removed only on destroy, so each disable and enable adds a
-		// further handler.
+		// Removed first, so each disable and enable keeps a single handler until destroy.
+		UM_AdManager.OnRewardedAdWatched-= RewardedAdCallBack;
+		UM_AdManager.OnRewardedAdClosed-=RewardedAdClosedCallBack;
 		UM_AdManager.OnRewardedAdWatched+= RewardedAdCallBack;
 		UM_AdManager.OnRewardedAdClosed+=RewardedAdClosedCallBack;
 	}

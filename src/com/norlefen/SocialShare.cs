@@ -147,6 +147,9 @@ namespace com.norlefen
                     break;
 
             }
+            // The screenshot hid the banner: the app shares show it again at once, the native
+            // share when focus comes back.
+            if (!isShareRequestRunning) AdsManager.Instance.ShowBanner();
             yield break;
         }
 
@@ -172,6 +175,7 @@ namespace com.norlefen
                     camera.targetTexture = null;
                 }
             }
+            if (screenShot != null) Destroy(screenShot);
             screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
             screenShot.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0, false);
             screenShot.Apply();
