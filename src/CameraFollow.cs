@@ -15,8 +15,8 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // The player is looked up by tag only if a player is already assigned.
-        if (m_Player != null)
+        // The player is looked up by tag only if none is assigned and one is in the scene.
+        if (m_Player == null && GameObject.FindGameObjectWithTag("Player") != null)
         {
             m_Player = GameObject.FindGameObjectWithTag("Player").transform;
         }
@@ -39,9 +39,9 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     void TrackPlayer()
     {
-        // The target height never drops below the camera's current height: Min(player y, camera y
-        // minus 18) plus 18. With the camera at 30 and the player at 20 it stays at 30; with the
-        // player at 40 it rises to 58.
+        // The target height never rises above the camera's current height: Min(player y, camera y
+        // minus 18) plus 18. With the camera at 30 and the player at 20 or 40 it stays at 30; with
+        // the player at 5 it drops to 23.
         Vector3 newCameraPosition = new Vector3(m_CameraTransform.position.x, Mathf.Min(this.m_Player.transform.position.y, this.transform.position.y - Yoffset) + Yoffset, m_CameraTransform.position.z);
         // smoothness is the top speed in units per second, so the camera lags behind fast jumps.
         m_CameraTransform.position = Vector3.MoveTowards(m_CameraTransform.position, newCameraPosition, smoothness * Time.deltaTime);

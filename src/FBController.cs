@@ -213,9 +213,9 @@ public class FBController : MonoBehaviour
                 Debug.Log("KeyNotFoundException found : " + ex.ToString());
                 // Fallback that parses the raw result text when ResultDictionary has no "name"
                 // key.
-                var dict = Json.Deserialize(result.ToString()) as IDictionary;
+                var dict = Json.Deserialize(result.RawResult) as IDictionary;
 
-                fbname = dict["name"].ToString();
+                fbname = string.Empty + dict["name"];
             }
 
             Debug.Log("your name is: " + fbname);
@@ -404,6 +404,7 @@ public class FBController : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, "InteractiveConsole.png");

@@ -130,9 +130,10 @@ public class FacebookManager : MonoBehaviour
         else
         {
             Debug.Log("Failed to log in" + "  " + result.Error);
-            // Auth failure is reported through SPFacebook.PostCallback, not through onFailure.
+            // Auth failure is reported through SPFacebook.PostCallback and through onFailure.
             FB_PostResult res = new FB_PostResult(string.Empty, "Auth failed");
             Singleton<SPFacebook>.Instance.PostCallback(res);
+            onFailure("Auth failed");
         }
     }
 

@@ -85,6 +85,8 @@ public class GoogleLoginManager : AndroidNativeExampleBase
         // a destroyed object during shutdown.
         if (!Singleton<GooglePlayConnection>.IsDestroyed)
         {
+            GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
+            GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
             GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
         }
 
@@ -113,6 +115,10 @@ public class GoogleLoginManager : AndroidNativeExampleBase
         else
         {
             Debug.Log("Cnnection failed with code: " + result.code.ToString());
+            if (onFailure != null)
+            {
+                onFailure("Connection failed with code: " + result.code.ToString());
+            }
         }
     }
 

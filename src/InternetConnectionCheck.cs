@@ -14,12 +14,12 @@ public class InternetConnectionCheck : Singleton.GenericSingleton<InternetConnec
     /// <param name="callback">Will return a bool in true if connected otherwise false through a callback.</param>
     public void CheckInternet(Action<bool> callback)
     {
-        // A NotReachable result calls back false, but the web request still runs afterwards, so
-        // the callback can fire twice.
+        // A NotReachable result calls back false at once and sends no web request.
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             Debug.Log("internetReachability_NotReachable");
             m_InvokeCallback(false, callback);
+            return;
         }
         else
             Debug.Log("internetReachability_Reachable");
@@ -41,6 +41,7 @@ public class InternetConnectionCheck : Singleton.GenericSingleton<InternetConnec
             Debug.Log(www.text);
             m_InvokeCallback(true, callback);
         }
+        www.Dispose();
     }
     /// <summary>
     /// A null callback is allowed and simply skipped.

@@ -3,7 +3,8 @@ using UnityEngine;
 public class RotateTween : ABasicTween
     {
         /// <summary>
-        /// Turns back to the angles recorded in Awake, taking the same time and delay as Open.
+        /// Turns back to the angles recorded in Awake, taking the same time and delay as Open, with
+        /// the close ease.
         /// </summary>
         public override void Close()
         {
@@ -17,7 +18,7 @@ public class RotateTween : ABasicTween
                 l = LeanTween.rotate(this.gameObject, saveBuffer, time);
             }
             l.delay = delay;
-            l.setEase(openTweenType);
+            l.setEase(closeTweenType);
             // The local flag here must match the one used in Awake, or the tween returns to angles
             // taken in the other space.
             if (isLocal) l.setRotateLocal();

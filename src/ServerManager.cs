@@ -47,12 +47,21 @@ public class ServerManager : GenericSingleton<ServerManager>
         else
         {
             //handle success
-            RootObject values = JsonConvert.DeserializeObject<RootObject>(www.text);
+            RootObject values;
+            try
+            {
+                values = JsonConvert.DeserializeObject<RootObject>(www.text);
+            }
+            catch (JsonException)
+            {
+                values = null;
+            }
 
-            // The false passed here has no effect. The constructor sets connectionStatus to true
-            // whenever parsed data is present.
+            // The false passed here counts only when the body gave no parsed data (not the
+            // expected JSON). The constructor sets connectionStatus to true whenever it is present.
             m_InvokeCallback(new ServerResponse(false, string.Empty, values), callback);
         }
+        www.Dispose();
     }
 
     private void m_InvokeCallback(ServerResponse response, Action<ServerResponse> callback)
@@ -74,14 +83,14 @@ public class ServerResponse
     /// <summary>
     /// Given parsed data, connectionStatus becomes true and timeStamp comes from
     /// data.datetime.date_time. The flag and timestamp arguments are then ignored. timeStamp stays
-    /// null when data is missing.
+    /// null when data or its datetime is missing.
     /// </summary>
     public ServerResponse(bool connectionStatus, string timeStamp,RootObject _data)
     {
         if (_data != null)
         {
             this.connectionStatus = true;
-            if (_data.data != null)
+            if (_data.data != null && _data.data.datetime != null)
             {
                 
                 this.timeStamp = _data.data.datetime.date_time;

@@ -10,6 +10,7 @@ public class UITweenAnimateController : MonoBehaviour
     private bool isAnimateChildItems;
     [SerializeField]
     private bool isCallOnEnable = true;
+    private int openCount;
     // Update is called once per frame
     void Update()
     {
@@ -49,6 +50,7 @@ public class UITweenAnimateController : MonoBehaviour
 
     public void EnablePopUp()
     {
+        openCount++;
         // Collects the tweens lazily in case this runs before Awake has filled the list.
         if (aBasicTweens == null)
         {
@@ -125,8 +127,10 @@ public class UITweenAnimateController : MonoBehaviour
 
 
         // The object is deactivated a fixed 0.75 s after the close tweens start, whatever each
-        // tween's own time and delay. Reactivating it then fires OnEnable, which can reopen it.
-        LeanTween.delayedCall(0.75f, go => { go = this.gameObject; DisablePopUp(go as GameObject); });
+        // tween's own time and delay, unless it was opened again in between. Reactivating it then
+        // fires OnEnable, which can reopen it.
+        int count = openCount;
+        LeanTween.delayedCall(0.75f, go => { go = this.gameObject; if (count == openCount) DisablePopUp(go as GameObject); });
     }
 
     private void DisablePopUp(GameObject gobj)

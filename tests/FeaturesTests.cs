@@ -140,6 +140,15 @@ public class FeaturesTests
         Assert.True(settings.activeSelf);
         Engine.Step(0.4f);
         Assert.False(settings.activeSelf);
+
+        // A tweened pop-up closed and opened again within 0.75 s stays open.
+        GameObject failed = Game.Panel("LevelFailedPanel");
+        failed.SetActive(true);
+        failed.GetComponent<UITweenAnimateController>().DisablePopUp();
+        Engine.Step(0.3f);
+        failed.GetComponent<UITweenAnimateController>().EnablePopUp();
+        Engine.Step(1);
+        Assert.True(failed.activeSelf);
     }
 
     // Rule: saved sound and music settings are applied to the sources and buttons at the next start.

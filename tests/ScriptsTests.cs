@@ -104,6 +104,22 @@ public class ScriptsTests
         Assert.Equal("ann.lee@example.com", got.email);
     }
 
+    // Job 21: a manager destroyed (as on a scene change) before the sign-in ends hears nothing of it.
+    [Fact]
+    public void ADestroyedGoogleLoginManagerHearsNoLaterSignIn()
+    {
+        Game.Reset();
+        Host.Do("account google Ann Lee");
+        Host.Do("add GoogleLoginManager");
+        Engine.Frame();
+        var called = new List<string>();
+        GoogleLoginManager.Instance.GoogleConnect(r => called.Add("ok"), e => called.Add("failed"));
+        Object.Destroy(GoogleLoginManager.Instance.gameObject);
+        Engine.Step(1);
+        Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.State);
+        Assert.Empty(called);
+    }
+
     // Job 21.
     [Fact]
     public void GoogleEventListenerParsesTheSignInMessages()
@@ -146,7 +162,8 @@ public class ScriptsTests
         Assert.Equal(("Daily", "Reward waiting", 2), (second.Title, second.Message, second.Seconds));
     }
 
-    // Job 23, and ServerManager online: the server's time, then no answer once the server is gone.
+    // Job 23, and ServerManager online: the server's time, a body that is not the time JSON, then no
+    // answer once the server is gone.
     [Fact]
     public void ServerTimeAndInternetCheckAnswerFromTheTimeZoneServer()
     {
@@ -167,6 +184,13 @@ public class ScriptsTests
             Assert.StartsWith(DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), time.timeStamp);
             Assert.Equal(new[] { true }, online);
 
+            // A success status with a body that is not the time JSON answers once, no connection.
+            Environment.SetEnvironmentVariable("UNITY_WWW_BASE", server.Url + "/other");
+            ServerResponse plain = null;
+            ServerManager.Instance.GetServerTime(r => plain = r);
+            StepUntil(() => plain != null);
+            Assert.False(plain.connectionStatus);
+
             server.Stop();
             ServerResponse late = null;
             var stopped = new List<bool>();
@@ -184,8 +208,7 @@ public class ScriptsTests
         }
     }
 
-    // Rule: offline, ServerManager answers at once without a request; CheckInternet answers false at
-    // once and again when its request fails (its comment: the callback can fire twice).
+    // Rule: offline, ServerManager and CheckInternet answer at once without a request, once.
     [Fact]
     public void OfflineChecksAnswerNoConnection()
     {
@@ -197,9 +220,8 @@ public class ScriptsTests
         Assert.Equal("", time.timeStamp);
         var answers = new List<bool>();
         InternetConnectionCheck.Instance.CheckInternet(answers.Add);
+        Engine.RunFrames(3);
         Assert.Equal(new[] { false }, answers);
-        StepUntil(() => answers.Count == 2);
-        Assert.Equal(new[] { false, false }, answers);
     }
 
     // Job 24.
@@ -331,8 +353,8 @@ public class ScriptsTests
     }
 
     // Rule: the sign-ins without an account fail; none reaches a success callback, FacebookManager
-    // reports auth failure through SPFacebook.PostCallback (not onFailure), Google's sign-in just
-    // stays disconnected; a Google connection with no success callback goes to onFailure.
+    // reports auth failure to onFailure, Google's sign-in stays disconnected and reports it to
+    // onFailure; a Google connection with no success callback goes to onFailure.
     [Fact]
     public void SignInsWithoutAnAccountFail()
     {
@@ -352,7 +374,7 @@ public class ScriptsTests
         Assert.Empty(FacebookHost.Posts);
         Assert.DoesNotContain("Facebook LogIn Success", AndroidNativeHost.Toasts);
         Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.State);
-        Assert.Empty(called);
+        Assert.Equal(new[] { "fb failed", "google failed" }, called);
 
         Host.Do("account google Ann Lee");
         string failure = null;

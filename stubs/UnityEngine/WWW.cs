@@ -13,7 +13,7 @@ namespace UnityEngine
     // Setting UNITY_WWW_BASE (e.g. "http://127.0.0.1:5000") replaces every request's scheme, host and
     // port by it, keeping path and query. While Application.internetReachability is NotReachable the
     // request fails at once with "Cannot resolve destination host".
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         sealed class Result { public byte[] bytes = new byte[0]; public string error; }
 
@@ -40,6 +40,9 @@ namespace UnityEngine
         public byte[] bytes => task.IsCompleted ? task.Result.bytes : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public string error => task.IsCompleted ? task.Result.error : null;
+
+        // Unity's WWW frees its native request here; the stand-in holds nothing to free.
+        public void Dispose() { }
 
         static string MapHost(string url)
         {
