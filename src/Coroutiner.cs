@@ -14,8 +14,8 @@ public class Coroutiner
         // Each call makes a new GameObject that survives scene loads and is destroyed when its
         // coroutine ends.
         GameObject go = new GameObject("Coroutiner");
-        CoroutinerInstance i = go.AddComponent(typeof(CoroutinerInstance)) as CoroutinerInstance;
-        return i.ProcessWork(iterationResult);
+        CoroutinerInstance instance = go.AddComponent(typeof(CoroutinerInstance)) as CoroutinerInstance;
+        return instance.ProcessWork(iterationResult);
     }
 }
 /// <summary>

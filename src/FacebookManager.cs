@@ -79,13 +79,13 @@ public class FacebookManager : MonoBehaviour
         Singleton<SPFacebook>.Instance.userInfo.OnProfileImageLoaded += OnFBProfilePicLoaded_Custom;
     }
 
-    private void OnFBProfilePicLoaded_Custom(FB_UserInfo obj)
+    private void OnFBProfilePicLoaded_Custom(FB_UserInfo userInfo)
     {
         // Detaching first makes this handler run once per LoadFbPic call.
         Singleton<SPFacebook>.Instance.userInfo.OnProfileImageLoaded -= OnFBProfilePicLoaded_Custom;
         if (fbProfileLocal != null)
         {
-            fbProfileLocal(obj.GetProfileImage(FB_ProfileImageSize.Square_256));
+            fbProfileLocal(userInfo.GetProfileImage(FB_ProfileImageSize.Square_256));
         }
     }
 

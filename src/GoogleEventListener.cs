@@ -67,12 +67,12 @@ public class GoogleEventListener : MonoBehaviour
         {
             // Fields by position: 0 id, 1 profile name, 2 given name, 3 email, 4 access token;
             // only id, name and email are kept on this component.
-            string[] x = message.Split(',');
-            userID = x[0];
-            profileName = x[1];
-            var givenName = x[2];
-            email = x[3];
-            var accessToken = x[4];
+            string[] fields = message.Split(',');
+            userID = fields[0];
+            profileName = fields[1];
+            var givenName = fields[2];
+            email = fields[3];
+            var accessToken = fields[4];
 
             Debug.Log("User ID " + userID);
             Debug.Log("Profile Name " + profileName);

@@ -56,9 +56,9 @@ public class GoogleLoginManager : AndroidNativeExampleBase
 
             if (_instance == null)
             {
-                var _noticeManagerGO = new GameObject("GoogleLoginManager");
-                _noticeManagerGO.AddComponent<GoogleLoginManager>();
-                _instance = _noticeManagerGO.GetComponent<GoogleLoginManager>();
+                var container = new GameObject("GoogleLoginManager");
+                container.AddComponent<GoogleLoginManager>();
+                _instance = container.GetComponent<GoogleLoginManager>();
             }
 
             return _instance;

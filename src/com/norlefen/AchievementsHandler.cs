@@ -120,10 +120,10 @@ public class AchievementsHandler : MonoBehaviour {
 	/// <summary>
 	/// Ums the game service manager action achievements info loaded.
 	/// </summary>
-	/// <param name="obj">Object.</param>
-	void UM_GameServiceManager_ActionAchievementsInfoLoaded (UM_Result obj){
-		Debug.Log("AchievementsHandler_OnAchievementsInfoLoaded_"+obj.IsSucceeded);
-		if(obj.IsSucceeded){
+	/// <param name="result">Result.</param>
+	void UM_GameServiceManager_ActionAchievementsInfoLoaded (UM_Result result){
+		Debug.Log("AchievementsHandler_OnAchievementsInfoLoaded_"+result.IsSucceeded);
+		if(result.IsSucceeded){
 			foreach (var achievementID in achivementIDs) {
 				// A progress of 100 means the service already has it unlocked, so it is also
 				// stored locally.

@@ -10,7 +10,7 @@ namespace com.norlefen
         /// <summary>
         /// The banner options that we can customize from the script with position, setOnLoad and setOnFailedToLoad functionalities
         /// </summary>
-       private GoogleMobileAdBanner banner1;
+       private GoogleMobileAdBanner banner;
 
        /// <summary>
        /// Holds the id of the banner made by CreateAdBanner; all Show, Hide, Refresh and Destroy
@@ -81,7 +81,7 @@ namespace com.norlefen
             this.LoadRewardedAd();
 
             // CreateAdBanner attaches the load and fail handlers to each banner it makes; it may
-            // leave banner1 null, and then only the timed refresh acts on the banner.
+            // leave banner null, and then only the timed refresh acts on the banner.
             this.CreateAdBanner();
 
             // Refreshes the banner every 60 seconds of real time, with the first call at 60
@@ -149,13 +149,13 @@ namespace com.norlefen
         private void CreateAdBanner()
         {
             // A smart banner fixed at the bottom centre of the screen.
-            this.banner1 = GoogleMobileAd.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
-            if (this.banner1 != null)
+            this.banner = GoogleMobileAd.CreateAdBanner(TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER);
+            if (this.banner != null)
             {
-                this.bannerId = this.banner1.id;
-                this.banner1.ShowOnLoad = true;
-                this.banner1.OnLoadedAction += this.OnBannerLoadedAction;
-                this.banner1.OnFailedLoadingAction += this.OnBannerFailedToLoadAction;
+                this.bannerId = this.banner.id;
+                this.banner.ShowOnLoad = true;
+                this.banner.OnLoadedAction += this.OnBannerLoadedAction;
+                this.banner.OnFailedLoadingAction += this.OnBannerFailedToLoadAction;
             }
         }
         /// <summary>

@@ -102,11 +102,11 @@ namespace com.norlefen
         /// <summary>
         /// Get the name of the scene on SceneLoaded callback 
         /// </summary>
-        /// <param name="arg0">Arg0.</param>
-        /// <param name="arg1">Arg1.</param>
-        private void OnSceneLoadedHandler(Scene arg0, LoadSceneMode arg1)
+        /// <param name="scene">Scene.</param>
+        /// <param name="mode">Mode.</param>
+        private void OnSceneLoadedHandler(Scene scene, LoadSceneMode mode)
         {
-            if (arg0.name == "Main")
+            if (scene.name == "Main")
             {
                 // Main must be the active scene, because DestroyObjects checks for it before
                 // tearing down the splash.

@@ -419,15 +419,15 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
                 _highScoreReached.GetComponentInChildren<ParticleSystem>().Play();
             }
             // Original scale is kept so the 5-second stop can undo the ping-pong zoom.
-            Vector3 v3 = _highScoreReached.transform.localScale;
+            Vector3 originalScale = _highScoreReached.transform.localScale;
             LeanTween.scale(_highScoreReached, Vector3.one, 1.0f).setLoopPingPong().setEase(_zoomCurve);
-            StartCoroutine(DisableHighScoreAnimation(v3));
+            StartCoroutine(DisableHighScoreAnimation(originalScale));
         }
     }
     /// <summary>
-    /// The parameter holds a scale, despite its name, restored after cancelling the tween.
+    /// The scale is restored after cancelling the tween.
     /// </summary>
-    IEnumerator DisableHighScoreAnimation(Vector3 position)
+    IEnumerator DisableHighScoreAnimation(Vector3 scale)
     {
         yield return new WaitForSeconds(5.0f);
         LeanTween.cancel(_highScoreReached);
@@ -435,7 +435,7 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
         {
             _highScoreReached.GetComponentInChildren<ParticleSystem>().Stop();
         }
-        _highScoreReached.transform.localScale = position;
+        _highScoreReached.transform.localScale = scale;
         _highScoreReached.SetActive(false);
     }
     /// <summary>
@@ -652,32 +652,32 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
 	/// <summary>
 	/// Only the settings and share pop-ups are known; any other object is silently ignored.
 	/// </summary>
-	public void OpenPopUp(GameObject gobjToDisable)
+	public void OpenPopUp(GameObject popUp)
 	{
-		if (gobjToDisable == null)
+		if (popUp == null)
 		{
 			Debug.LogWarning("NullObject");
 			return;
 		}
-		if (gobjToDisable == _settingsPopup)
+		if (popUp == _settingsPopup)
 		{
 			OpenPopUp(_settingsPopup, _settingsPopUpItems);
 		}
-		else if (gobjToDisable == _shareScorePopUp)
+		else if (popUp == _shareScorePopUp)
 		{
 			OpenPopUp(_shareScorePopUp, _sharePopUpItems);
 		}
 	}
-	void OpenPopUp(GameObject gobjToDisable, ABasicTween[] basicTweens)
+	void OpenPopUp(GameObject popUp, ABasicTween[] basicTweens)
 	{
-		if (gobjToDisable == null)
+		if (popUp == null)
 		{
 			Debug.LogWarning("NullObject");
 			return;
 		}
 		for (int i = 0; i < basicTweens.Length; i++)
 		{
-			AnimatePopUp(i, true, basicTweens, gobjToDisable);
+			AnimatePopUp(i, true, basicTweens, popUp);
 		}
 	}
 

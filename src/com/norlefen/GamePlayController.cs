@@ -517,9 +517,9 @@ namespace com.norlefen
 
             InputManager.Main.Reset();
 
-            foreach (GameObject items in towerClones)
+            foreach (GameObject towerClone in towerClones)
             {
-                Destroy(items);
+                Destroy(towerClone);
             }
             towerClones.Clear();
 
@@ -547,18 +547,18 @@ namespace com.norlefen
 
         public PlatformPiece GetPlatformWithIndex(int index)
         {
-            PlatformPiece thep = null;
+            PlatformPiece platform = null;
 
             for (int i = 0; i < platformList.Count; i++)
             {
                 int platformIndex = platformList[i].indexInList;
                 if (platformIndex == index)
                 {
-                    thep = platformList[i];
+                    platform = platformList[i];
                     break;
                 }
             }
-            return thep;
+            return platform;
         }
 
         /// <summary>
@@ -584,8 +584,8 @@ namespace com.norlefen
 
             for (int i = 0; i < platformList.Count; i++)
             {
-                PlatformPiece pltpc = platformList[i];
-                if (pltpc.indexInList > value.indexInList)
+                PlatformPiece piece = platformList[i];
+                if (piece.indexInList > value.indexInList)
                 {
                     value = platformList[i];
                 }
@@ -608,8 +608,8 @@ namespace com.norlefen
             {
                 if (platformList[i].gameObject.activeInHierarchy)
                 {
-                    PlatformPiece pltpc = platformList[i];
-                    if (pltpc.indexInList < value.indexInList)
+                    PlatformPiece piece = platformList[i];
+                    if (piece.indexInList < value.indexInList)
                     {
                         value = platformList[i];
                     }
@@ -631,8 +631,8 @@ namespace com.norlefen
             {
                 if (platformList[i].gameObject.activeInHierarchy)
                 {
-                    PlatformPiece pltpc = platformList[i];
-                    if (pltpc.indexInList < _currentTransform.GetComponent<PlatformPiece>().indexInList)
+                    PlatformPiece piece = platformList[i];
+                    if (piece.indexInList < _currentTransform.GetComponent<PlatformPiece>().indexInList)
                     {
 
                         total.Add(platformList[i]);

@@ -228,8 +228,8 @@ namespace com.norlefen
                             // A seven-digit code such as 4090180 gives first = 090 = 90 and second
                             // = 180; a code shorter than seven digits throws here.
                             int first = int.Parse(content[1] + string.Empty + content[2] + string.Empty + content[3]);
-                            int Second = int.Parse(content[4] + string.Empty + content[5] + string.Empty + content[6]);
-                            _platformPieceRotateObj[i].StartRotation(first, Second, true);
+                            int second = int.Parse(content[4] + string.Empty + content[5] + string.Empty + content[6]);
+                            _platformPieceRotateObj[i].StartRotation(first, second, true);
                         }
                     }
                 }
@@ -347,12 +347,12 @@ namespace com.norlefen
         /// <summary>
         /// Disables the colliders.
         /// </summary>
-        /// <param name="enable">If set to <c>true</c> enable.</param>
-        public void DisableColliders(bool enable)
+        /// <param name="disable">If set to <c>true</c> disable.</param>
+        public void DisableColliders(bool disable)
         {
             for(int i = 0; i< _platformPieces.Length; i++)
             {
-                _platformColliders[i].enabled = !enable;
+                _platformColliders[i].enabled = !disable;
             }
         }
 
