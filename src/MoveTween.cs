@@ -34,7 +34,7 @@ public class MoveTween : ABasicTween
     {
         get
         {
-            return GetComponent<RectTransform>() != null ? true : false;
+            return GetComponent<RectTransform>() != null;
         }
     }
 
@@ -42,7 +42,7 @@ public class MoveTween : ABasicTween
     {
         get
         {
-            return GetComponent<RectTransform>() != null ? GetComponent<RectTransform>() : null;
+            return GetComponent<RectTransform>();
         }
     }
 

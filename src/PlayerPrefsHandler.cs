@@ -208,7 +208,7 @@ public class PlayerPrefsHandler : Singleton.GenericSingleton<PlayerPrefsHandler>
     {
         get
         {
-            _bestScore = Get(BEST_SCORE, defaultValue: (int)0);
+            _bestScore = Get(BEST_SCORE, defaultValue: 0);
             return _bestScore;
         }
         set
@@ -380,6 +380,6 @@ public class PlayerPrefsHandler : Singleton.GenericSingleton<PlayerPrefsHandler>
                 return (T)(object)PlayerPrefs.GetFloat(key);
             }
         }
-        return (T)(object)defaultValue;
+        return defaultValue;
     }
 }

@@ -10,7 +10,7 @@ public class ScaleTween : ABasicTween
     {
         get
         {
-            return this.GetComponent<RectTransform>() != null ? true : false;
+            return this.GetComponent<RectTransform>() != null;
         }
         
     }
@@ -19,7 +19,7 @@ public class ScaleTween : ABasicTween
     {
         get
         {
-            return this.GetComponent<RectTransform>() != null ? this.GetComponent<RectTransform>() : null;
+            return this.GetComponent<RectTransform>();
         }
 
     }

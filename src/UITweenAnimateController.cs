@@ -130,7 +130,7 @@ public class UITweenAnimateController : MonoBehaviour
         // tween's own time and delay, unless it was opened again in between. Reactivating it then
         // fires OnEnable, which can reopen it.
         int count = openCount;
-        LeanTween.delayedCall(0.75f, go => { go = this.gameObject; if (count == openCount) DisablePopUp(go as GameObject); });
+        LeanTween.delayedCall(0.75f, go => { if (count == openCount) DisablePopUp(this.gameObject); });
     }
 
     private void DisablePopUp(GameObject gobj)

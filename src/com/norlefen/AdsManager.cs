@@ -231,9 +231,9 @@ namespace com.norlefen
             // The library's interstitial actions are cleared first, so only the three handlers
             // below stay attached.
             UM_AdManager.ResetInterestitialActions();
-            UM_AdManager.OnInterstitialLoaded += new System.Action(this.HandleOnInterstitialLoaded);
-            UM_AdManager.OnInterstitialLoadFail += new System.Action<int>(this.HandleOnInterstitialLoadFail);
-            UM_AdManager.OnInterstitialClosed += new System.Action(this.HandleOnInterstitialClosed);
+            UM_AdManager.OnInterstitialLoaded += this.HandleOnInterstitialLoaded;
+            UM_AdManager.OnInterstitialLoadFail += this.HandleOnInterstitialLoadFail;
+            UM_AdManager.OnInterstitialClosed += this.HandleOnInterstitialClosed;
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace com.norlefen
         {
             // Once the interstitial closes, the next one is loaded at once, so one is ready for
             // the next show.
-            UM_AdManager.OnInterstitialClosed -= new System.Action(this.HandleOnInterstitialClosed);
+            UM_AdManager.OnInterstitialClosed -= this.HandleOnInterstitialClosed;
             this.LoadInterstitialAd();
         }
 
@@ -255,9 +255,9 @@ namespace com.norlefen
         {
             // All three handlers are dropped and the load is retried after 5 seconds;
             // LoadInterstitialAd then attaches them again.
-            UM_AdManager.OnInterstitialLoaded -= new System.Action(this.HandleOnInterstitialLoaded);
-            UM_AdManager.OnInterstitialLoadFail -= new System.Action<int>(this.HandleOnInterstitialLoadFail);
-            UM_AdManager.OnInterstitialClosed -= new System.Action(this.HandleOnInterstitialClosed);
+            UM_AdManager.OnInterstitialLoaded -= this.HandleOnInterstitialLoaded;
+            UM_AdManager.OnInterstitialLoadFail -= this.HandleOnInterstitialLoadFail;
+            UM_AdManager.OnInterstitialClosed -= this.HandleOnInterstitialClosed;
             this.Invoke("LoadInterstitialAd", 5.0f);
         }
 
@@ -267,8 +267,8 @@ namespace com.norlefen
         private void HandleOnInterstitialLoaded()
         {
             // The closed handler stays attached, so the reload after closing still runs.
-            UM_AdManager.OnInterstitialLoaded -= new System.Action(this.HandleOnInterstitialLoaded);
-            UM_AdManager.OnInterstitialLoadFail -= new System.Action<int>(this.HandleOnInterstitialLoadFail);
+            UM_AdManager.OnInterstitialLoaded -= this.HandleOnInterstitialLoaded;
+            UM_AdManager.OnInterstitialLoadFail -= this.HandleOnInterstitialLoadFail;
         }
 
         /// <summary>
@@ -319,16 +319,16 @@ namespace com.norlefen
         {
             // Each handler is removed before it is added, so repeated calls keep one subscription
             // each; other listeners of these actions stay attached.
-            UM_AdManager.OnRewardedAdLoaded -= new System.Action(this.HandleOnRewardedAdLoaded);
-            UM_AdManager.OnRewardedAdLoadFail -= new System.Action<int>(this.HandleOnRewardedAdLoadFail);
-            UM_AdManager.OnRewardedAdOpened -= new System.Action(this.HandleOnRewardedAdOpened);
-            UM_AdManager.OnRewardedAdClosed -= new System.Action(this.HandleOnRewardedAdClosed);
-            UM_AdManager.OnRewardedAdWatched -= new System.Action<string, int>(this.HandleOnRewarded);
-            UM_AdManager.OnRewardedAdLoaded += new System.Action(this.HandleOnRewardedAdLoaded);
-            UM_AdManager.OnRewardedAdLoadFail += new System.Action<int>(this.HandleOnRewardedAdLoadFail);
-            UM_AdManager.OnRewardedAdOpened += new System.Action(this.HandleOnRewardedAdOpened);
-            UM_AdManager.OnRewardedAdClosed += new System.Action(this.HandleOnRewardedAdClosed);
-            UM_AdManager.OnRewardedAdWatched += new System.Action<string, int>(this.HandleOnRewarded);
+            UM_AdManager.OnRewardedAdLoaded -= this.HandleOnRewardedAdLoaded;
+            UM_AdManager.OnRewardedAdLoadFail -= this.HandleOnRewardedAdLoadFail;
+            UM_AdManager.OnRewardedAdOpened -= this.HandleOnRewardedAdOpened;
+            UM_AdManager.OnRewardedAdClosed -= this.HandleOnRewardedAdClosed;
+            UM_AdManager.OnRewardedAdWatched -= this.HandleOnRewarded;
+            UM_AdManager.OnRewardedAdLoaded += this.HandleOnRewardedAdLoaded;
+            UM_AdManager.OnRewardedAdLoadFail += this.HandleOnRewardedAdLoadFail;
+            UM_AdManager.OnRewardedAdOpened += this.HandleOnRewardedAdOpened;
+            UM_AdManager.OnRewardedAdClosed += this.HandleOnRewardedAdClosed;
+            UM_AdManager.OnRewardedAdWatched += this.HandleOnRewarded;
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace com.norlefen
         /// <param name="arg2">Arg2.</param>
         private void HandleOnRewarded(string arg1, int arg2)
         {
-            UM_AdManager.OnRewardedAdWatched -= new System.Action<string, int>(this.HandleOnRewarded);
+            UM_AdManager.OnRewardedAdWatched -= this.HandleOnRewarded;
         }
 
         /// <summary>
@@ -346,7 +346,7 @@ namespace com.norlefen
         /// </summary>
         private void HandleOnRewardedAdOpened()
         {
-            UM_AdManager.OnRewardedAdOpened -= new System.Action(this.HandleOnRewardedAdOpened);
+            UM_AdManager.OnRewardedAdOpened -= this.HandleOnRewardedAdOpened;
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace com.norlefen
         /// </summary>
         private void HandleOnRewardedAdClosed()
         {
-            UM_AdManager.OnRewardedAdClosed -= new System.Action(this.HandleOnRewardedAdClosed);
+            UM_AdManager.OnRewardedAdClosed -= this.HandleOnRewardedAdClosed;
         }
 
         /// <summary>
@@ -363,9 +363,9 @@ namespace com.norlefen
         /// <param name="errorCode">Error code.</param>
         private void HandleOnRewardedAdLoadFail(int errorCode)
         {
-            UM_AdManager.OnRewardedAdLoaded -= new System.Action(this.HandleOnRewardedAdLoaded);
-            UM_AdManager.OnRewardedAdLoadFail -= new System.Action<int>(this.HandleOnRewardedAdLoadFail);
-            UM_AdManager.OnRewardedAdClosed -= new System.Action(this.HandleOnRewardedAdClosed);
+            UM_AdManager.OnRewardedAdLoaded -= this.HandleOnRewardedAdLoaded;
+            UM_AdManager.OnRewardedAdLoadFail -= this.HandleOnRewardedAdLoadFail;
+            UM_AdManager.OnRewardedAdClosed -= this.HandleOnRewardedAdClosed;
             // The load is retried after 5 seconds; LoadRewardedAd attaches the handlers again.
             this.Invoke("LoadRewardedAd", 5.0f);
         }
@@ -375,8 +375,8 @@ namespace com.norlefen
         /// </summary>
         private void HandleOnRewardedAdLoaded()
         {
-            UM_AdManager.OnRewardedAdLoaded -= new System.Action(this.HandleOnRewardedAdLoaded);
-            UM_AdManager.OnRewardedAdLoadFail -= new System.Action<int>(this.HandleOnRewardedAdLoadFail);
+            UM_AdManager.OnRewardedAdLoaded -= this.HandleOnRewardedAdLoaded;
+            UM_AdManager.OnRewardedAdLoadFail -= this.HandleOnRewardedAdLoadFail;
         }
 
         /// <summary>

@@ -163,10 +163,9 @@ namespace com.norlefen
         }
         public void OnClaimButton()
         {
-            int index = _currentDay;
             // Clamped to 0..4 because there are five gift boxes while the streak day can keep
             // rising.
-            index = Mathf.Clamp(index, 0, 4);
+            int index = Mathf.Clamp(_currentDay, 0, 4);
             _GiftBoxes[index].GetComponent<Animator>().SetTrigger("Open");
 
             GameManager.loadingObject.SetActive(false);

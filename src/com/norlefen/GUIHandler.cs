@@ -398,8 +398,7 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
     /// </param>
     public void UpdateBestScore(int bestscore)
     {
-        string text = "Best: ";
-        _bestScore.text = text + bestscore.ToString();
+        _bestScore.text = "Best: " + bestscore.ToString();
         _bestScoreLevelFailed.text = bestscore.ToString();
         _bestScoreLevelCompleted.text = bestscore.ToString();
     }
@@ -754,8 +753,7 @@ public class GUIHandler : Singleton.GenericSingleton<GUIHandler>
 			{
 				LeanTween.delayedCall(0.3f, (go) =>
 				{
-					go = objToDisable;
-					DisablePopUp(go as GameObject);
+					DisablePopUp(objToDisable);
 				});
 			}
 		}

@@ -287,8 +287,7 @@ namespace com.norlefen
             // inside a level is included.
             endTimeOfALevel = Time.realtimeSinceStartup;
 
-            int currentGamePlaySession = 0;
-            currentGamePlaySession = Mathf.FloorToInt(endTimeOfALevel - startTimeOfALevel);
+            int currentGamePlaySession = Mathf.FloorToInt(endTimeOfALevel - startTimeOfALevel);
 
             Manager.Client.SendUserTimingHit("GamePlay", "GamePlaySession", currentGamePlaySession, "SessionIn_LevelNo_" + playerData.CurrentPlayerLevel);
 
@@ -358,10 +357,9 @@ namespace com.norlefen
 
                 endTimeGamePlay = Time.realtimeSinceStartup;
 
-                int currentGamePlaySession = 0;
                 // Each pause adds the elapsed whole seconds to the saved total, which Start
                 // reports at the next launch.
-                currentGamePlaySession = Mathf.FloorToInt(endTimeGamePlay - startTimeGamePlay);
+                int currentGamePlaySession = Mathf.FloorToInt(endTimeGamePlay - startTimeGamePlay);
                 playerData.GamePlaySession += currentGamePlaySession;
 
                 startTimeGamePlay = 0;

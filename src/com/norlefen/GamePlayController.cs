@@ -143,13 +143,11 @@ namespace com.norlefen
         /// </summary>
         private void m_LoadMaterialsAndMeshes()
         {
-            List<string> readExtractedData = new List<string>();
-
             //creating a separate list to get the asset path
             CharacterType charType = _characterType;
             // The returned paths are paired by position with assetList, so both lists must be in
             // the same order. There must be no more paths than assetList entries.
-            readExtractedData = (List<string>)ResourceConfig.Main.GetAssetPathAtRange(assetList,charType.ToString());
+            List<string> readExtractedData = (List<string>)ResourceConfig.Main.GetAssetPathAtRange(assetList,charType.ToString());
 
             //Getting Asset Path from ResourceConfig and assigning it to dictionary with string value with asset paths
             Dictionary<string, string> assetDict = new Dictionary<string, string>();
@@ -386,8 +384,7 @@ namespace com.norlefen
             platformList = new List<PlatformPiece>(_poolObjectsCount);
 
             // platformList mirrors every object the pool has created, including inactive ones.
-            List<PlatformPiece> plt = pooler.GetAllObjects();
-            foreach (PlatformPiece item in plt)
+            foreach (PlatformPiece item in pooler.GetAllObjects())
             {
                 platformList.Add(item);                
             }
@@ -567,8 +564,7 @@ namespace com.norlefen
         /// </summary>
         private float GetRandomAngle(int multiples)
         {
-            int angle = 0;
-            angle = UnityEngine.Random.Range(0, (360 / multiples));
+            int angle = UnityEngine.Random.Range(0, (360 / multiples));
             angle *= 30;
             return angle;
         }
@@ -579,8 +575,7 @@ namespace com.norlefen
         /// </summary>
         private PlatformPiece GetLastObjectTransformInPool()
         {
-            PlatformPiece value = null;
-            value = platformList[0]; 
+            PlatformPiece value = platformList[0];
 
             for (int i = 0; i < platformList.Count; i++)
             {
@@ -600,9 +595,7 @@ namespace com.norlefen
         /// </summary>
         private PlatformPiece GetFirstObjectTransformInPool()
         {
-            PlatformPiece value = null;
-
-            value = platformList[0];
+            PlatformPiece value = platformList[0];
 
             for (int i = 0; i < platformList.Count; i++)
             {

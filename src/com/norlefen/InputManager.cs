@@ -320,7 +320,7 @@ namespace com.norlefen
                 {
                     //if so, it is swiping left
                     //else it is swiping right
-                    isLeftSwipe = (mfInputAxis < 0f) ? true : false;
+                    isLeftSwipe = mfInputAxis < 0f;
 
                     if(_swipeLeft != null)
                     {

@@ -43,8 +43,7 @@ namespace com.norlefen
         /// <returns>The environment details for current level.</returns>
         public string GetEnvironmentDetailsForCurrentLevel()
         {
-            string jString = GetJSONStringForLevelData();
-            return jString;
+            return GetJSONStringForLevelData();
         } // End of GetEnvironmentDetailsForCurrentLevel method.
 
         /// <summary>
@@ -53,12 +52,10 @@ namespace com.norlefen
         /// <returns>The JSON string for level data.</returns>
         private string GetJSONStringForLevelData()
         {
-            string jsonString = string.Empty;
             // Reads the bundled level table from Resources. It throws if the asset is missing,
             // since the cast yields null.
             TextAsset jsonFileText = Resources.Load("PlatformData/PlatformDetails") as TextAsset;
-            jsonString = jsonFileText.text;
-            return jsonString;
+            return jsonFileText.text;
         } // End of GetJSONStringForLevelData method.
         #endregion
 

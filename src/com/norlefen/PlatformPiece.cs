@@ -154,9 +154,7 @@ namespace com.norlefen
             GetMeshColliders();
             GetMeshRenderComponents();
             GetRotateObjectComponents();
-            // This array is replaced by the next line's assignment, which shares the controller's
-            // material array rather than copying it.
-            defaultMaterials = new Material[GamePlayController.platformPieceMaterial.Length];
+            // Shares the controller's material array rather than copying it.
             defaultMaterials = GamePlayController.platformPieceMaterial;
             obstacleMaterial = GamePlayController.towerMaterial;
         }

@@ -64,8 +64,7 @@ public class ScoreManager : GenericSingleton<ScoreManager>
 		for(int i=0;i<6;i++){
 			pooler.GetObject();
 		}
-		List<ScoreAnimator> tempList = pooler.GetAllObjects();
-		foreach(var item in tempList){
+		foreach(var item in pooler.GetAllObjects()){
 			scoreObjectList.Add(item);
 		}
 		pooler.ReleaseAllObjects();

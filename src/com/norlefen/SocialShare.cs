@@ -121,7 +121,7 @@ namespace com.norlefen
         private IEnumerator PostScreenshot(string socialApp)
         {
             yield return new WaitForEndOfFrame();
-            _postText.text = $"I scored " + GameManager.playerData.BestScore + " in Pet Jump.\n Can you jump better than me?";
+            _postText.text = "I scored " + GameManager.playerData.BestScore + " in Pet Jump.\n Can you jump better than me?";
             TakeScreenShot();
 
             switch (socialApp)
@@ -227,10 +227,8 @@ namespace com.norlefen
 #elif UNITY_IOS
             appLink = iOSAppStoreLink;
 #endif
-            var text = "I scored " + GameManager.playerData.BestScore + " in Pet Jump. Can you jump better than me?" +
+            return "I scored " + GameManager.playerData.BestScore + " in Pet Jump. Can you jump better than me?" +
                 "\nYou can get the app from here " + appLink;
-
-            return text;
         }
 
         private void OnApplicationFocus(bool hasFocus)
