@@ -126,8 +126,8 @@ namespace com.norlefen
                 // loop stops there, skipping the popup call below.
                 if (_currentDay >= 5 && i == 4)
                 {
-                    _rewardCollectedSprites[4].gameObject.SetActive(false);
-                    _rewardCollectedSprites[4].transform.parent.localScale = new Vector3(1.1f, 1.1f, 1.1f);
+                    _rewardCollectedSprites[i].gameObject.SetActive(false);
+                    _rewardCollectedSprites[i].transform.parent.localScale = new Vector3(1.1f, 1.1f, 1.1f);
                     // Scrolls the panel so the current day's box lines up with its stored
                     // position.
                     _dayObjectsPanel.anchoredPosition3D = new Vector3(-_rewardObjectsPositions[i].x, _dayObjectsPanel.anchoredPosition3D.y, _dayObjectsPanel.anchoredPosition3D.z);
