@@ -1,5 +1,5 @@
-// Jobs 9–16 (daily rewards, settings, character selection, achievements, ads, analytics, share, quit)
-// and the rules they rest on.
+// Daily rewards, settings, character selection, achievements, ads, analytics, share and quit, and
+// the rules they rest on.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -46,7 +46,6 @@ public class FeaturesTests
         Assert.True(Game.Panel("ReviveScreen").activeSelf);
     }
 
-    // Job 9.
     [Fact]
     public void DailyRewardShowsOnceADayAndClaimGrantsRevives()
     {
@@ -101,7 +100,6 @@ public class FeaturesTests
         Assert.Equal(2, Game.Prefs.ReviveCount);
     }
 
-    // Job 10.
     [Fact]
     public void SettingsSwitchSoundAndMusicAndOpenThePopUps()
     {
@@ -164,7 +162,6 @@ public class FeaturesTests
         Assert.False(Shown("MusicOnImage"));
     }
 
-    // Job 11.
     [Fact]
     public void CharacterSelectionRebuildsThePetWithItsMaterials()
     {
@@ -204,7 +201,6 @@ public class FeaturesTests
         Assert.Equal("Unlocked", Achievement(eAchievements.Play_As_Each_Animal_AtLeast_Once));
     }
 
-    // Job 12.
     [Fact]
     public void AchievementUnlockIsSavedAndSentToTheConnectedService()
     {
@@ -240,7 +236,6 @@ public class FeaturesTests
         Assert.Equal(1, GooglePlayHost.AchievementsUIShown);
     }
 
-    // Job 13.
     [Fact]
     public void AdsShowTheBannerAndPauseTheGameWhileAFullScreenAdIsOpen()
     {
@@ -315,7 +310,6 @@ public class FeaturesTests
         Assert.True(UM_AdManager.IsRewardedAdLoaded());
     }
 
-    // Job 14.
     [Fact]
     public void AnalyticsRecordTheLaunchButtonClicksAndLevelEvents()
     {
@@ -334,7 +328,6 @@ public class FeaturesTests
         Assert.True(Hit("GameOver", "ButtonClick", "Skip"));
     }
 
-    // Job 15.
     [Fact]
     public void ShareScoreSendsTheScreenshotAndBestScore()
     {
@@ -372,7 +365,6 @@ public class FeaturesTests
         Assert.Equal(4, ShareHost.Shares.Count);
     }
 
-    // Job 16.
     [Fact]
     public void EscapeAsksToQuitNoStaysYesQuits()
     {

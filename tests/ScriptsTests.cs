@@ -1,4 +1,4 @@
-// Jobs 19–26 (the scripts that no scene needs or that run beside the game) and the rules they rest on.
+// The scripts that no scene needs or that run beside the game, and the rules they rest on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,7 +29,6 @@ public class ScriptsTests
         Assert.True(FB.IsLoggedIn);
     }
 
-    // Job 19.
     [Fact]
     public void FBControllerLogsInReadsTheNameSharesAndLogsOut()
     {
@@ -61,7 +60,6 @@ public class ScriptsTests
         Assert.False(FB.IsLoggedIn);
     }
 
-    // Job 20.
     [Fact]
     public void FacebookManagerLogsInWithTheResponseLoadsThePictureAndLogsOut()
     {
@@ -87,7 +85,6 @@ public class ScriptsTests
         Assert.False(FB.IsLoggedIn);
     }
 
-    // Job 21.
     [Fact]
     public void GoogleLoginManagerSignsInTheDeviceAccount()
     {
@@ -104,7 +101,7 @@ public class ScriptsTests
         Assert.Equal("ann.lee@example.com", got.email);
     }
 
-    // Job 21: a manager destroyed (as on a scene change) before the sign-in ends hears nothing of it.
+    // A manager destroyed (as on a scene change) before the sign-in ends hears nothing of it.
     [Fact]
     public void ADestroyedGoogleLoginManagerHearsNoLaterSignIn()
     {
@@ -120,7 +117,6 @@ public class ScriptsTests
         Assert.Empty(called);
     }
 
-    // Job 21.
     [Fact]
     public void GoogleEventListenerParsesTheSignInMessages()
     {
@@ -142,7 +138,6 @@ public class ScriptsTests
         Assert.Equal(3, got.Count);
     }
 
-    // Job 22.
     [Fact]
     public void NotificationsAreScheduledWithTheGivenTitleMessageAndDelay()
     {
@@ -162,7 +157,7 @@ public class ScriptsTests
         Assert.Equal(("Daily", "Reward waiting", 2), (second.Title, second.Message, second.Seconds));
     }
 
-    // Job 23, and ServerManager online: the server's time, a body that is not the time JSON, then no
+    // ServerManager online: the server's time, a body that is not the time JSON, then no
     // answer once the server is gone.
     [Fact]
     public void ServerTimeAndInternetCheckAnswerFromTheTimeZoneServer()
@@ -224,7 +219,6 @@ public class ScriptsTests
         Assert.Equal(new[] { false }, answers);
     }
 
-    // Job 24.
     [Fact]
     public void ClipboardToastAndCoroutinerRun()
     {
@@ -255,7 +249,7 @@ public class ScriptsTests
         Assert.Null(GameObject.Find("Coroutiner"));
     }
 
-    // Job 25 and the rule: Pay answers unpaid, an error result.
+    // Pay answers unpaid, an error result.
     [Fact]
     public void PayAnswersUnpaid()
     {
@@ -268,7 +262,7 @@ public class ScriptsTests
         Assert.Empty(FacebookHost.Posts);
     }
 
-    // Job 25: the other example menus, signed in through FacebookManager.
+    // The other example menus, signed in through FacebookManager.
     [Fact]
     public void FacebookExampleMenusRefreshTheTokenLogAnEventAndGetTheAppLink()
     {
@@ -298,7 +292,7 @@ public class ScriptsTests
         Assert.Contains(GUI.Drawn, d => d.StartsWith("label: Success Response:") && d.Contains("\"url\":\"\""));
     }
 
-    // Job 26: lifetimes.
+    // Lifetimes.
     [Fact]
     public void DestroyAfterTimeAndDontDestroyOnLoadKeepTheirLifetimes()
     {
@@ -319,7 +313,7 @@ public class ScriptsTests
         Assert.True(kept != null);
     }
 
-    // Job 26: transforms over frames.
+    // Transforms over frames.
     [Fact]
     public void RotationComponentsTurnTheirTransformsOverFrames()
     {
@@ -342,7 +336,7 @@ public class ScriptsTests
         Assert.Equal(Quaternion.identity, still.localRotation);
     }
 
-    // Job 26 and the rule: Shuffle keeps every element.
+    // Shuffle keeps every element.
     [Fact]
     public void ShuffleKeepsEveryElement()
     {
