@@ -38,7 +38,7 @@ public class LTDescr
     public LTDescr setIgnoreTimeScale(bool useUnScaledTime) { ignoreTimeScale = useUnScaledTime; return this; }
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
 
-    static float Angle(float a, float b) { float d = (b - a) % 360f; if (d > 180f) d -= 360f; else if (d < -180f) d += 360f; return d; }
+    static float DeltaAngle(float a, float b) { float d = (b - a) % 360f; if (d > 180f) d -= 360f; else if (d < -180f) d += 360f; return d; }
 
     void Init()
     {
@@ -56,7 +56,7 @@ public class LTDescr
         }
         diff = to - from;
         if (kind == Kind.Rotate || kind == Kind.RotateRect || kind == Kind.RotateZ)
-            diff = new Vector3(Angle(from.x, to.x), Angle(from.y, to.y), Angle(from.z, to.z));
+            diff = new Vector3(DeltaAngle(from.x, to.x), DeltaAngle(from.y, to.y), DeltaAngle(from.z, to.z));
     }
 
     float Ease(float t)

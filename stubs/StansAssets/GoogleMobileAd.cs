@@ -101,8 +101,8 @@ public class GoogleMobileAdBanner
 // One full-screen ad unit (the interstitial or the rewarded video): load, show, then closed by the host.
 internal class AdSlot
 {
-    private enum S { None, Loading, Loaded, Showing, Open }
-    private S _state;
+    private enum State { None, Loading, Loaded, Showing, Open }
+    private State _state;
     private readonly bool _video;
     internal readonly string Name;
 
@@ -112,27 +112,27 @@ internal class AdSlot
         Name = video ? "rewarded video" : "interstitial";
     }
 
-    internal bool IsLoaded { get { return _state == S.Loaded; } }
-    internal bool IsOpen { get { return _state == S.Open; } }
-    internal void Reset() { _state = S.None; }
+    internal bool IsLoaded { get { return _state == State.Loaded; } }
+    internal bool IsOpen { get { return _state == State.Open; } }
+    internal void Reset() { _state = State.None; }
 
     internal void Load()
     {
-        if (_state != S.None && _state != S.Loaded) return;
-        _state = S.Loading;
+        if (_state != State.None && _state != State.Loaded) return;
+        _state = State.Loading;
         bool online = AdsHost.Online;
         StansClock.Later(StansAssetsHost.Delay, () =>
         {
-            if (_state != S.Loading) return;
+            if (_state != State.Loading) return;
             if (online && AdsHost.Online)
             {
-                _state = S.Loaded;
+                _state = State.Loaded;
                 AdsHost.Note(Name + " loaded");
                 if (_video) UM_AdManager.OnRewardedAdLoaded?.Invoke(); else UM_AdManager.OnInterstitialLoaded?.Invoke();
             }
             else
             {
-                _state = S.None;
+                _state = State.None;
                 AdsHost.Note(Name + " failed to load (no network)");
                 if (_video) UM_AdManager.OnRewardedAdLoadFail?.Invoke(2); else UM_AdManager.OnInterstitialLoadFail?.Invoke(2);
             }
@@ -142,16 +142,16 @@ internal class AdSlot
     // A shown ad is used up; it opens on the next frame.
     internal void Show()
     {
-        if (_state != S.Loaded)
+        if (_state != State.Loaded)
         {
             AdsHost.Note(Name + " not shown: not loaded");
             return;
         }
-        _state = S.Showing;
+        _state = State.Showing;
         StansClock.Later(1, () =>
         {
-            if (_state != S.Showing) return;
-            _state = S.Open;
+            if (_state != State.Showing) return;
+            _state = State.Open;
             AdsHost.Note(Name + " opened");
             if (_video)
             {
@@ -164,7 +164,7 @@ internal class AdSlot
 
     internal void Close(bool rewarded)
     {
-        _state = S.None;
+        _state = State.None;
         if (rewarded)
         {
             AdsHost.Note(Name + " watched");

@@ -446,14 +446,14 @@ namespace UnityEngine
         // A method taking no argument, or one taking the given value.
         internal static MethodInfo FindMethod(Type t, string name, object value)
         {
-            MethodInfo none = null;
+            MethodInfo noArgs = null;
             foreach (MethodInfo m in Named(t, name))
             {
                 ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 0) none = m;
+                if (ps.Length == 0) noArgs = m;
                 else if (value != null ? ps[0].ParameterType.IsInstanceOfType(value) : !ps[0].ParameterType.IsValueType) return m;
             }
-            return none;
+            return noArgs;
         }
 
         internal static void SendMessage(GameObject g, string method, object value, SendMessageOptions options)
@@ -571,15 +571,15 @@ namespace UnityEngine
             {
                 if (co.m_done) continue;
                 if (co.m_owner.m_destroyed || !co.m_owner.m_go.m_activeH) { StopCoroutine(co); continue; }
-                bool go;
-                if (endOfFrame) go = co.m_kind == Coroutine.Kind.EndOfFrame;
-                else if (co.m_kind == Coroutine.Kind.EndOfFrame) go = false;
+                bool resume;
+                if (endOfFrame) resume = co.m_kind == Coroutine.Kind.EndOfFrame;
+                else if (co.m_kind == Coroutine.Kind.EndOfFrame) resume = false;
                 else
                 {
-                    try { go = Ready(co); }
+                    try { resume = Ready(co); }
                     catch (Exception e) { Debug.LogException(e); StopCoroutine(co); continue; }
                 }
-                if (go) Advance(co);
+                if (resume) Advance(co);
             }
             if (endOfFrame) return;
             // A parent whose child routine finished in this pass goes on in the same frame.
