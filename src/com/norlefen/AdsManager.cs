@@ -334,9 +334,9 @@ namespace com.norlefen
         /// <summary>
         /// Handles the on rewarded.
         /// </summary>
-        /// <param name="arg1">Arg1.</param>
-        /// <param name="arg2">Arg2.</param>
-        private void HandleOnRewarded(string arg1, int arg2)
+        /// <param name="item">Item.</param>
+        /// <param name="id">Identifier.</param>
+        private void HandleOnRewarded(string item, int id)
         {
             UM_AdManager.OnRewardedAdWatched -= this.HandleOnRewarded;
         }
